@@ -1,0 +1,271 @@
+using System.Collections.Generic;
+using Scaleform.GFx;
+
+using Drasanex.Battleship.GamePlay;
+using Drasanex.Battleship.GamePlay.Ships;
+
+namespace Drasanex.Battleship.UI.GamePlay
+{
+    public class BoardMovie
+    {
+        public BoardMovie(Value newMovie, long mewMovieID)
+        {
+            // Every Value built in this class is tagged with this movie ID.
+            movie = newMovie;
+            movieID = mewMovieID;
+        }
+
+        public void SetBlackout(bool blackout, int animationID)
+        {
+            Value[] cameraAction = new Value[2];
+
+            cameraAction[0] = new Value(blackout, movieID);
+            cameraAction[1] = new Value(animationID, movieID);
+
+            Value returnValue = new Value();
+            movie.Invoke("SetBlackout", cameraAction, out returnValue);
+        }
+
+        public void SetDraggingShipsMode(bool enabled)
+        {
+            Value[] args = new Value[1];
+            args[0] = new Value(enabled, movieID);
+
+            Value retVal = new Value();
+            movie.Invoke("SetDraggingShipsMode", args, out retVal);
+        }
+
+        public void SetDraggingSingleAimsMode(bool enabled)
+        {
+            Value[] args = new Value[1];
+            args[0] = new Value(enabled, movieID);
+
+            Value retVal = new Value();
+            movie.Invoke("SetDraggingSingleAimsMode", args, out retVal);
+        }
+
+        public void AddPegMarker(AttackResult markerType, CellPoint position, int animationID)
+        {
+            Value[] cameraAction = new Value[4];
+
+            cameraAction[0] = new Value(position.Column, movieID);
+            cameraAction[1] = new Value(position.Row, movieID);
+            // The marker type is sent as an integer index, not the enum.
+            cameraAction[2] = new Value(GetPegMarkerTypeIndex(markerType), movieID);
+            cameraAction[3] = new Value(animationID, movieID);
+
+            Value returnValue = new Value();
+            movie.Invoke("AddPegMarker", cameraAction, out returnValue);
+        }
+
+        public void SetShowShips(bool showShips, bool showStatuses)
+        {
+            Value[] cameraAction = new Value[2];
+
+            cameraAction[0] = new Value(showShips, movieID);
+            cameraAction[1] = new Value(showStatuses, movieID);
+            
+            Value returnValue = new Value();
+            movie.Invoke("SetShowShips", cameraAction, out returnValue);
+        }
+
+        public void SetShip(ShipType kind, CellPoint position, ShipOrientation orientation)
+        {
+            Value[] cameraAction = new Value[4];
+
+            // The SWF receives the enum member name, so renaming a ShipType member changes what it
+            // gets.
+            cameraAction[0] = new Value(kind.ToString(), movieID);
+            cameraAction[1] = new Value(position.Column, movieID);
+            cameraAction[2] = new Value(position.Row, movieID);
+            // Orientation travels as a flag that is true for horizontal.
+            cameraAction[3] = new Value(orientation == ShipOrientation.Horizontal, movieID);
+
+            Value returnValue = new Value();
+            movie.Invoke("SetShip", cameraAction, out returnValue);
+        }
+
+        public void SetShipStatus(ShipType kind, GamePlayHUD.ShipStatus status, int hits, int animationID)
+        {
+            Value[] cameraAction = new Value[4];
+
+            cameraAction[0] = new Value(kind.ToString(), movieID);
+            // The status also travels by member name, so renaming ShipStatus members changes the
+            // string sent.
+            cameraAction[1] = new Value(status.ToString(), movieID);
+            cameraAction[2] = new Value(hits, movieID);
+            cameraAction[3] = new Value(animationID, movieID);
+
+            Value returnValue = new Value();
+            movie.Invoke("SetShipStatus", cameraAction, out returnValue);
+        }
+
+        public void ClearBoard()
+        {
+            Value[] cameraAction = new Value[0];
+            Value returnValue = new Value();
+            movie.Invoke("ClearBoard", cameraAction, out returnValue);
+        }
+
+        public void ShowCrossAim(bool show, bool trackMouse, int row, int column)
+        {
+            Value[] cameraAction = new Value[4];
+
+            cameraAction[0] = new Value(show, movieID);
+            cameraAction[1] = new Value(trackMouse, movieID);
+            cameraAction[2] = new Value(column, movieID);
+            // Column goes before row here, unlike ShowSingleAim, which sends row first. Each order
+            // must match its SWF function.
+            cameraAction[3] = new Value(row, movieID);
+
+            Value returnValue = new Value();
+            movie.Invoke("ShowCrossAim", cameraAction, out returnValue);
+        }
+
+        public void ShowSingleAim(int aimId, bool show, int row, int column, int animationID)
+        {
+            Value[] cameraAction = new Value[5];
+
+            cameraAction[0] = new Value(aimId, movieID);
+            cameraAction[1] = new Value(show, movieID);
+            cameraAction[2] = new Value(row, movieID);
+            cameraAction[3] = new Value(column, movieID);
+            cameraAction[4] = new Value(animationID, movieID);
+
+            Value returnValue = new Value();
+            movie.Invoke("ShowSingleAim", cameraAction, out returnValue);
+        }
+
+        /// <summary>
+        /// Clears the single aims - those on double-tapped command center.
+        /// </summary>
+        public void ClearSingleAims()
+        {
+            Value[] cameraAction = new Value[0];
+            Value returnValue = new Value();
+
+            movie.Invoke("ClearSingleAims", cameraAction, out returnValue);
+        }
+
+        /// <summary>
+        /// Sets the decoy ship.
+        /// </summary>
+        /// <param name="position">Position.</param>
+        /// <param name="orientation">Orientation.</param>
+        /// <param name="length">Length.</param>
+        public void SetDecoy(CellPoint position, ShipOrientation orientation, int length)
+        {
+            Value[] args = new Value[4];
+            args[0] = new Value(position.Column, movieID);
+            args[1] = new Value(position.Row, movieID);
+            // As in SetShip, orientation is a flag that is true for horizontal. The length follows
+            // it as the last argument.
+            args[2] = new Value(orientation == ShipOrientation.Horizontal, movieID);
+            args[3] = new Value(length, movieID);
+
+            Value returnValue = new Value();
+            movie.Invoke("SetDecoy", args, out returnValue);
+        }
+
+        /// <summary>
+        /// Shows the mine migration.
+        /// </summary>
+        /// <param name="from">From.</param>
+        /// <param name="to">To.</param>
+        /// <param name="animationID" >The animation id.</param>
+        public void ShowMineMigration(CellPoint from, CellPoint to, int animationID)
+        {
+            Value[] args = new Value[5];
+            // Each point is sent as column, then row.
+            args[0] = new Value(from.Column, movieID);
+            args[1] = new Value(from.Row, movieID);
+            args[2] = new Value(to.Column, movieID);
+            args[3] = new Value(to.Row, movieID);
+            args[4] = new Value(animationID, movieID);
+
+            Value returnValue = new Value();
+            movie.Invoke("ShowMineMigration", args, out returnValue);
+        }
+
+        /// <summary>
+        /// Gets the index of the marker type.
+        /// </summary>
+        /// <returns>The peg marker type index.</returns>
+        /// <param name="attackResult">Attack result.</param>
+        private int GetPegMarkerTypeIndex(AttackResult attackResult)
+        {
+            if(attackResult == AttackResult.NotHit)
+            {
+                return 0;
+            }
+            else if(attackResult == AttackResult.Hit)
+            {
+                return 1;
+            }
+            else if(attackResult == AttackResult.ProtectedHit)
+            {
+                return 2;
+            }
+            else if(attackResult == AttackResult.DecoyClose)
+            {
+                return 3;
+            }
+            
+            // Every attack result other than the four above is sent as -1.
+            return -1;
+        }
+
+        /// <summary>
+        /// Shows the text under board.
+        /// </summary>
+        /// <param name="text">Text.</param>
+        public void ShowTextUnderBoard(List<string> text, GamePlayHUD.ContextDisplayMode typeShowText)
+        {
+            Value[] cameraAction = new Value[3];
+
+            string topString = string.Empty;
+            string bottomString = string.Empty;
+
+            // Only the first two entries are used: the top line, then the bottom line. Missing
+            // ones are sent as empty strings and extra ones are dropped. The list itself must not
+            // be null.
+            int textCount = text.Count;
+            if (textCount > 0)
+            {
+                topString = text[0];
+            }
+
+            if (textCount > 1)
+            {
+                bottomString = text[1];
+            }
+
+            cameraAction[0] = new Value(topString, movieID);
+            cameraAction[1] = new Value(bottomString, movieID);
+            // The mode is sent as its integer value, so renumbering ContextDisplayMode changes
+            // what the SWF receives.
+            cameraAction[2] = new Value((int)typeShowText, movieID);
+
+            Value returnValue = new Value();
+            movie.Invoke("ShowTextUnderBoard", cameraAction, out returnValue);
+        }
+
+        /// <summary>
+        /// Sets the hidden targets.
+        /// Hidden targets are those on which player can't shoot - the targets where you've already shot.
+        /// </summary>
+        /// <param name="hidden">If set to <c>true</c> hidden.</param>
+        public void SetHiddenTargets(bool hidden)
+        {
+            Value[] cameraAction = new Value[1];
+
+            cameraAction[0] = new Value(hidden, movieID);
+
+            Value returnValue = new Value();
+            movie.Invoke("SetHiddenTargets", cameraAction, out returnValue);
+        }
+
+        private Value movie;
+        private long movieID;
+    }
+}
