@@ -1,12 +1,11 @@
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using Drasanex.Battleship.Constants;
 using Drasanex.Battleship.GamePlay;
 using Drasanex.Battleship.GamePlay.PlayingBoard;
 using Drasanex.Battleship.GamePlay.Ships;
 using Drasanex.Battleship.GamePlay.StateMachine;
-using Drasanex.Battleship.UI.GamePlay.GamePlayHUD;
+using static Drasanex.Battleship.UI.GamePlay.GamePlayHUD;
 using UnityEngine;
 
 namespace Drasanex.Battleship.AI

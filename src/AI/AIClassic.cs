@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using Drasanex.Battleship.GamePlay;
 using Drasanex.Battleship.GamePlay.PlayingBoard;
 using Drasanex.Battleship.GamePlay.Ships;
-using Drasanex.Battleship.UI.GamePlay.GamePlayHUD;
+using static Drasanex.Battleship.UI.GamePlay.GamePlayHUD;
 using UnityEngine;
 
 namespace Drasanex.Battleship.AI
@@ -67,7 +67,7 @@ namespace Drasanex.Battleship.AI
 			// forever.
 			int deadlock = 100;
 
-			while (deadlock > 0)
+			while (deadlock-- > 0)
 			{
 				int r = UnityEngine.Random.Range(0, 4); 
 				switch ((Side)r)

@@ -4,7 +4,7 @@ using Drasanex.Battleship.GamePlay;
 using Drasanex.Battleship.GamePlay.PlayingBoard;
 using Drasanex.Battleship.GamePlay.StateMachine;
 using Drasanex.Battleship.GamePlay.Ships;
-using Drasanex.Battleship.UI.GamePlay.GamePlayHUD;
+using static Drasanex.Battleship.UI.GamePlay.GamePlayHUD;
 using UnityEngine;
 
 namespace Drasanex.Battleship.AI

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Drasanex.Battleship.GamePlay;
 using Drasanex.Battleship.GamePlay.PlayingBoard;
 using Drasanex.Battleship.GamePlay.SuperWeapons;
 

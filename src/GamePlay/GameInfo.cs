@@ -2,7 +2,7 @@ using System;
 using System.Linq;
 using System.Collections.Generic;
 using Drasanex.Battleship.GamePlay.Ships;
-using Drasanex.Battleship.UI.GamePlay.GamePlayHUD;
+using static Drasanex.Battleship.UI.GamePlay.GamePlayHUD;
 
 namespace Drasanex.Battleship.GamePlay
 {

@@ -3,7 +3,7 @@ namespace Drasanex.Battleship.GamePlay
 	using global::System.Collections.Generic;
 	using Drasanex.Battleship.GamePlay.Ships;
 	using Drasanex.Battleship.GamePlay.StateMachine;
-	using Drasanex.Battleship.UI.GamePlay.EndGameMovie;
+	using static Drasanex.Battleship.UI.GamePlay.EndGameMovie;
 	using Drasanex.Battleship.UI.GamePlay;
 	/// <summary>
 	/// Methods that take a BoardSide act on only that side's board.

@@ -5,8 +5,8 @@ using Drasanex.Battleship.Common;
 using Drasanex.Battleship.GamePlay.PlayingBoard;
 using Drasanex.Battleship.GamePlay.Ships;
 using Drasanex.Battleship.GamePlay.SuperWeapons;
-using Drasanex.Battleship.UI.GamePlay.EndGameMovie;
-using Drasanex.Battleship.UI.GamePlay.GamePlayHUD;
+using static Drasanex.Battleship.UI.GamePlay.EndGameMovie;
+using static Drasanex.Battleship.UI.GamePlay.GamePlayHUD;
 using UnityEngine;
 
 namespace Drasanex.Battleship.GamePlay.StateMachine

@@ -78,7 +78,7 @@ namespace Drasanex.Battleship.GamePlay.StateMachine
 
         /// <summary>
         /// A sunk ship reports sunk whatever the result. A hit reports first_hit when the ship's
-        /// NumberOfHits is zero and second_hit otherwise. Protected hits and all other results
+        /// NumberOfHits is one, its first hit, and second_hit otherwise. Protected hits and all other results
         /// report ok.
         /// </summary>
         public static GamePlayHUD.ShipStatus GetShipStatus(AttackInfo info)
@@ -88,7 +88,7 @@ namespace Drasanex.Battleship.GamePlay.StateMachine
             switch (info.Result)
             {
                 case AttackResult.Hit:
-                    return info.Ship.NumberOfHits == 0 ? GamePlayHUD.ShipStatus.first_hit : GamePlayHUD.ShipStatus.second_hit;
+                    return info.Ship.NumberOfHits == 1 ? GamePlayHUD.ShipStatus.first_hit : GamePlayHUD.ShipStatus.second_hit;
                 case AttackResult.ProtectedHit:
                     return GamePlayHUD.ShipStatus.ok;
                 default:
@@ -191,7 +191,7 @@ namespace Drasanex.Battleship.GamePlay.StateMachine
             {
                 case AttackResult.Hit:
                     if (!(attackInfo.Ship is DecoyShip && !attackInfo.Ship.Alive))
-                        idAnimation = provider.CutSceneManager.ShowSuperWeaponHitOnShip(weaponType,attackInfo.Ship.Type, attackInfo.Ship);
+                        idAnimation = provider.CutSceneManager.ShowSuperWeaponHitOnShip(weaponType,attackInfo.Ship.Type, (BaseShip)attackInfo.Ship);
                     break;
                 case AttackResult.ProtectedHit:
                     idAnimation = provider.CutSceneManager.ShowProtectedHitOnShip(attackInfo.Ship.Type);
@@ -225,7 +225,7 @@ namespace Drasanex.Battleship.GamePlay.StateMachine
         }
 
         /// <summary>
-        /// Only Clear, Hit and ProtectedHit results get a peg. The drop sound plays at most once
+        /// Only Miss, Hit and ProtectedHit results get a peg. The drop sound plays at most once
         /// per call, even across several boards. A board whose entries are all filtered out still
         /// gets a call with an empty dictionary.
         /// </summary>
@@ -239,7 +239,7 @@ namespace Drasanex.Battleship.GamePlay.StateMachine
                 var validateResult = new Dictionary<AttackInfo, CellPoint>();
                 foreach (var pair in boardPair.Value)
                 {
-                    if (pair.Key.Result == AttackResult.Clear
+                    if (pair.Key.Result == AttackResult.Miss
                         || pair.Key.Result == AttackResult.Hit
                         || pair.Key.Result == AttackResult.ProtectedHit)
                     {
@@ -265,7 +265,7 @@ namespace Drasanex.Battleship.GamePlay.StateMachine
         }
         
         public static void ShowTextUnderBoard(IResourcesProvider provider, IEnumerable<string> text,
-            GamePlayHUD.BoardSide boardSide, GamePlayHUD.ContextDisplayMode typeShowText = GamePlayHUD.ContextDisplayMode.Normal)
+            GamePlayHUD.BoardSide boardSide, GamePlayHUD.ContextDisplayMode typeShowText = GamePlayHUD.ContextDisplayMode.Type)
         {
             provider.GameHUD.DisplayContextHint(text.ToList(), boardSide, typeShowText);
         }

@@ -2,7 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using Drasanex.Battleship.GamePlay.StateMachine.SuperWeaponGame;
 using Drasanex.Battleship.GamePlay.SuperWeapons;
-using Drasanex.Battleship.UI.GamePlay.GamePlayHUD;
+using static Drasanex.Battleship.UI.GamePlay.GamePlayHUD;
 
 namespace Drasanex.Battleship.GamePlay.StateMachine
 {

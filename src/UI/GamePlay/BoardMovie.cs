@@ -194,7 +194,7 @@ namespace Drasanex.Battleship.UI.GamePlay
         /// <param name="attackResult">Attack result.</param>
         private int GetPegMarkerTypeIndex(AttackResult attackResult)
         {
-            if(attackResult == AttackResult.NotHit)
+            if(attackResult == AttackResult.Miss)
             {
                 return 0;
             }

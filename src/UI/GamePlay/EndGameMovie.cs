@@ -206,7 +206,7 @@ namespace Drasanex.Battleship.UI.GamePlay
             args[2] = new Value((double) (type == PegType.Hit ? 0 : 1), this.MovieID);
             Value ret = new Value();
 
-            board.Invoke(functionName, args, ref ret);
+            board.Invoke(functionName, args, out ret);
         }
 
         private void AddShipToBoard(Value board, ShipType kind, CellPoint position,
@@ -226,7 +226,7 @@ namespace Drasanex.Battleship.UI.GamePlay
             args[3] = new Value(orientation == ShipOrientation.Horizontal, this.MovieID);
             Value ret = new Value();
 
-            board.Invoke(functionName, args, ref ret);
+            board.Invoke(functionName, args, out ret);
         }
 
         private void SetupPositionsBoard()
@@ -295,7 +295,7 @@ namespace Drasanex.Battleship.UI.GamePlay
             args[5] = new Value((double) Achievements.GetShipToNextRank(), this.MovieID);
             Value ret = new Value();
 
-            this.movie.Invoke(functionName, args, ref ret);
+            this.movie.Invoke(functionName, args, out ret);
         }
 
 
@@ -319,7 +319,7 @@ namespace Drasanex.Battleship.UI.GamePlay
             args[1] = new Value(GetWeaponName(matchResults.UnlockWeapons.First()), this.MovieID);
             Value ret = new Value();
 
-            this.movie.Invoke(functionName, args, ref ret);
+            this.movie.Invoke(functionName, args, out ret);
         }
 
         private void SetupPegsOnBoard(Drasanex.Battleship.GamePlay.PlayingBoard.IReadOnlyBoard board, GamePlayHUD.BoardSide side)

@@ -8,7 +8,7 @@ using Drasanex.Battleship.Common;
 using Drasanex.Battleship.GamePlay;
 using Drasanex.Battleship.GamePlay.Ships;
 using Drasanex.Battleship.GamePlay.SuperWeapons;
-using Drasanex.Battleship.GamePlay.StateMachine.HelperBase;
+using static Drasanex.Battleship.GamePlay.StateMachine.HelperBase;
 
 namespace Drasanex.Battleship.UI.GamePlay
 {
@@ -35,7 +35,7 @@ namespace Drasanex.Battleship.UI.GamePlay
 
 		public enum ShipStatus
 		{
-			shield = 0, ok, hit, sunk
+			shield = 0, ok, hit, sunk, first_hit, second_hit
 		};
 
 		/// <summary>
@@ -166,7 +166,7 @@ namespace Drasanex.Battleship.UI.GamePlay
 			arguments[3] = new Value(maxCharge);
 			Value data = new Value();
 
-			movie.Invoke("SetFireButtonState", arguments, ref data);
+			movie.Invoke("SetFireButtonState", arguments, out data);
 		}
 
 		public void SetFireButtonWeapon(ButtonID id, SuperWeapon weapon)
@@ -176,7 +176,7 @@ namespace Drasanex.Battleship.UI.GamePlay
 			arguments[1] = new Value(GetWeaponDecalName(weapon));
 			Value data = new Value();
 
-			movie.Invoke("SetFireButtonDecal", arguments, ref data);
+			movie.Invoke("SetFireButtonDecal", arguments, out data);
 		}
 
 		public void SetSelectedFireButton(ButtonID id)
@@ -185,7 +185,7 @@ namespace Drasanex.Battleship.UI.GamePlay
 			arguments[0] = new Value((int)id - (int)ButtonID.Fire1);
 			Value data = new Value();
 
-			movie.Invoke("SetSelectedFireButton", arguments, ref data);
+			movie.Invoke("SetSelectedFireButton", arguments, out data);
 		}
 
 		/// <summary>
@@ -213,7 +213,7 @@ namespace Drasanex.Battleship.UI.GamePlay
 			boards[(int)board].ClearBoard();
 		}
 
-		public void ShowCrossAim(BoardSide board, bool show, bool trackMouse, int row, int column)
+		public void ShowCrossAim(BoardSide board, bool show, bool trackMouse, int row = 0, int column = 0)
 		{
 			boards[(int)board].ShowCrossAim(show, trackMouse, row, column);
 		}

@@ -1,6 +1,4 @@
 using System;
-using Drasanex.Battleship.GamePlay.Protocol;
-using Drasanex.Battleship.GamePlay.StateMachine.Shot;
 using Scaleform.GFx;
 
 namespace Drasanex.Battleship.UI.GamePlay

@@ -69,7 +69,7 @@ namespace Drasanex.Battleship.UI.MainMenu
 			args[0] = new Value(animationName, movie.MovieId);
 			
 			Value result = new Value();
-			movie.Invoke("PlayAnimation", args, ref result);
+			movie.Invoke("PlayAnimation", args, out result);
 		}
 		
 		private void OnCloseAnimationActions()

@@ -104,7 +104,7 @@ namespace Drasanex.Battleship.UI.MainMenu
 			args[0] = new Value(this.ChargeDataCreator(), movie.MovieId);
 			
 			Value result = new Value();
-			movie.Invoke("SetupChargeData", args, ref result);
+			movie.Invoke("SetupChargeData", args, out result);
         }
 		
 		private void SetupSelectedWeapons()
@@ -125,7 +125,7 @@ namespace Drasanex.Battleship.UI.MainMenu
 			}
 			
 			Value result = new Value();
-			movie.Invoke("SetSelectedWeapons", args, ref result);
+			movie.Invoke("SetSelectedWeapons", args, out result);
 		}
 		
 		private void SetupDisabledWeapons(bool hack=false)
@@ -139,7 +139,7 @@ namespace Drasanex.Battleship.UI.MainMenu
                 // When hack is true, every weapon is reported as enabled regardless of unlocks.
                 args[1] = new Value(hack ? false : !Achievements.IsWeaponUnlocked((SuperWeapon)i), this.movie.MovieId);
 				
-				movie.Invoke("SetDisableWeapon", args, ref result);
+				movie.Invoke("SetDisableWeapon", args, out result);
 			}
 		}
 		
@@ -149,7 +149,7 @@ namespace Drasanex.Battleship.UI.MainMenu
 		    args[0] = new Value(WeaponStringHelper.GetFullDescription(weapon), this.movie.MovieId);
 
             Value result = new Value();
-            movie.Invoke("SetWeaponDescription", args, ref result);
+            movie.Invoke("SetWeaponDescription", args, out result);
 		}
 
 		public void OnWeaponButtonClick(string decalName)

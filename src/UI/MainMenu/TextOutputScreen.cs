@@ -31,7 +31,7 @@ namespace Drasanex.Battleship.UI.MainMenu
 			Value[] args = new Value[1];
 			args[0] = new Value(text, movie.MovieId);
 			Value returnValue = new Value();
-			movie.Invoke(GUIConstants.X_S_SET_TEXT, args, ref returnValue);
+			movie.Invoke(GUIConstants.X_S_SET_TEXT, args, out returnValue);
 		}
 		
 		void SetScreenHeader(string header)
@@ -39,7 +39,7 @@ namespace Drasanex.Battleship.UI.MainMenu
 			Value[] args = new Value[1];
 			args[0] = new Value(header, movie.MovieId);
 			Value returnValue = new Value();
-			movie.Invoke(GUIConstants.X_S_SET_CAPTION, args, ref returnValue);
+			movie.Invoke(GUIConstants.X_S_SET_CAPTION, args, out returnValue);
 		}
 		
 		/// <summary>

@@ -63,7 +63,7 @@ namespace Drasanex.Battleship.GamePlay.StateMachine.ClassicGame
                 NextGameState = new PlayerChoiceTargetClassicState(Provider, Context, selectedCells[1]);            
             } else
             {
-                Provider.GameHUD.SetFireButtonState(GamePlayHUD.ButtonID.Fire1, true);
+                Provider.GameHUD.SetFireButtonState(GamePlayHUD.ButtonID.Fire1, true, 0, 1);
             
                 NextGameState = new PlayerShotClassicState(Provider, Context, selectedCells[0]);
             }

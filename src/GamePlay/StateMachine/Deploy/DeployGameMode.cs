@@ -8,7 +8,7 @@ using Drasanex.Battleship.GamePlay.StateMachine.ClassicGame;
 using Drasanex.Battleship.GamePlay.StateMachine.SalvoGame;
 using Drasanex.Battleship.GamePlay.SuperWeapons;
 using Drasanex.Battleship.UI.GamePlay;
-using Drasanex.Battleship.UI.GamePlay.GamePlayHUD;
+using static Drasanex.Battleship.UI.GamePlay.GamePlayHUD;
 
 namespace Drasanex.Battleship.GamePlay.StateMachine.Deploy
 {

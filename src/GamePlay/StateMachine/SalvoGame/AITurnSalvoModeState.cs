@@ -2,7 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using Drasanex.Battleship.GamePlay.Ships;
 using Drasanex.Battleship.GamePlay.StateMachine.ClassicGame;
-using Drasanex.Battleship.UI.GamePlay.GamePlayHUD;
+using static Drasanex.Battleship.UI.GamePlay.GamePlayHUD;
 using UnityEngine;
 
 namespace Drasanex.Battleship.GamePlay.StateMachine.SalvoGame

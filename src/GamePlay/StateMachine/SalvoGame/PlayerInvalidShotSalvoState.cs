@@ -1,6 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
-using Drasanex.Battleship.UI.GamePlay.GamePlayHUD;
+using static Drasanex.Battleship.UI.GamePlay.GamePlayHUD;
 
 namespace Drasanex.Battleship.GamePlay.StateMachine.SalvoGame
 {

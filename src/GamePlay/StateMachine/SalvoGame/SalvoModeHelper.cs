@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Drasanex.Battleship.GamePlay.Ships;
 using Drasanex.Battleship.GamePlay.SuperWeapons;
-using Drasanex.Battleship.UI.GamePlay.GamePlayHUD;
-using Drasanex.Battleship.UI.GamePlay.GamePlayHUD.SalvoMode;
-using Drasanex.Battleship.UI.GamePlay.GamePlayHUD.SuperGameMode;
+using static Drasanex.Battleship.UI.GamePlay.GamePlayHUD;
 
 namespace Drasanex.Battleship.GamePlay.StateMachine.SalvoGame
 {

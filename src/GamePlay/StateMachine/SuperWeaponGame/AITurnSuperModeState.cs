@@ -5,7 +5,7 @@ using Drasanex.Battleship.AI;
 using Drasanex.Battleship.GamePlay.Ships;
 using Drasanex.Battleship.GamePlay.StateMachine.ClassicGame;
 using Drasanex.Battleship.GamePlay.SuperWeapons;
-using Drasanex.Battleship.UI.GamePlay.GamePlayHUD;
+using static Drasanex.Battleship.UI.GamePlay.GamePlayHUD;
 using UnityEngine;
 
 namespace Drasanex.Battleship.GamePlay.StateMachine.SuperWeaponGame
@@ -70,7 +70,7 @@ namespace Drasanex.Battleship.GamePlay.StateMachine.SuperWeaponGame
             // miss leaves the mine placed at the target.
             if (weapon.Type == SuperWeapon.SeaMine)
             {
-                if (uniqueAttackInfos.First().Key.Result == AttackResult.Miss)
+                if (uniqueAttackInfos.Any(pair => pair.Key.Result == AttackResult.Miss))
                 {
                     ((SeaMine)weapon).Target = target;
                     Context[BoardSide.Left].SetMine((SeaMine)weapon);

@@ -1,7 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using Drasanex.Battleship.GamePlay.Ships;
-using Drasanex.Battleship.UI.GamePlay.GamePlayHUD;
+using static Drasanex.Battleship.UI.GamePlay.GamePlayHUD;
 using Drasanex.Battleship.GamePlay.PlayingBoard;
 using Drasanex.Battleship.GamePlay.SuperWeapons;
 

@@ -1,5 +1,5 @@
 using System.Collections;
-using Drasanex.Battleship.UI.GamePlay.GamePlayHUD;
+using static Drasanex.Battleship.UI.GamePlay.GamePlayHUD;
 using Drasanex.Battleship.GamePlay.SuperWeapons;
 
 namespace Drasanex.Battleship.GamePlay.StateMachine.SuperWeaponGame {

@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using Drasanex.Battleship.GamePlay.Ships;
 using Drasanex.Battleship.GamePlay.SuperWeapons;
-using Drasanex.Battleship.GamePlay.Weapons;
 using Drasanex.Battleship.UI.GamePlay;
 
 namespace Drasanex.Battleship.GamePlay.StateMachine.SuperWeaponGame

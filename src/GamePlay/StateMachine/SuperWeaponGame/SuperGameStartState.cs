@@ -1,7 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using Drasanex.Battleship.AI;
-using Drasanex.Battleship.UI.GamePlay.GamePlayHUD;
+using static Drasanex.Battleship.UI.GamePlay.GamePlayHUD;
 using Drasanex.Battleship.GamePlay.SuperWeapons;
 
 namespace Drasanex.Battleship.GamePlay.StateMachine.SuperWeaponGame

@@ -6,7 +6,7 @@ using Drasanex.Battleship.AI;
 using Drasanex.Battleship.GamePlay.SuperWeapons;
 using Drasanex.Battleship.GamePlay.Ships;
 using Drasanex.Battleship.UI.GamePlay;
-using Drasanex.Battleship.UI.GamePlay.GamePlayHUD;
+using static Drasanex.Battleship.UI.GamePlay.GamePlayHUD;
 using UnityEngine;
 
 namespace Drasanex.Battleship.GamePlay.StateMachine.SuperWeaponGame
@@ -168,7 +168,7 @@ namespace Drasanex.Battleship.GamePlay.StateMachine.SuperWeaponGame
             {
                 if (pair.Key.Result == AttackResult.Hit)
                 {
-                    List<CellPoint> points = pair.Key.Ship.GetCells();
+                    IEnumerable<CellPoint> points = pair.Key.Ship.GetCells();
                     foreach (CellPoint point in points)
                     {
                         AttackInfo info = superWeaponShotData.Provider.GameInfo.MakeShot(point);
