@@ -2,7 +2,8 @@ using System;
 using System.IO;
 using System.Linq;
 using Drasanex.Battleship.GamePlay;
-using Drasanex.Battleship.GamePlay.Ships;
+using Drasanex.Battleship.GamePlay.StateMachine.Deploy;
+using Drasanex.Battleship.GamePlay.SuperWeapons;
 using Drasanex.Battleship.UI.GamePlay;
 using Scaleform;
 using UnityEngine;
@@ -36,14 +37,18 @@ internal static class Game
             MainMenuScene.Build();
             Adapter = GameObject.Find("Main Camera").GetComponent<GameManagerAdapter>();
         }
-        else if (!(Adapter.GameHUD == null || Adapter.GameHUD.MovieIsDestroyed) || !Printed().EndsWith(""))
-        {
-        }
         PlayerPreferences.DropPreferences();
+        DeployGameState.UsePlayerWeaponForAi = false;
+        SimpleShot.IsNuke = false;
         LevelLoader.Instance.Load(GameLevels.MainMenu, false);
-        Step();
+        Clear();
         WaitFor("scene MainMenu");
         Step(2);
+        Clear();
+    }
+
+    private static void Clear()
+    {
         output.GetStringBuilder().Clear();
         errors.GetStringBuilder().Clear();
         cursor = 0;
@@ -53,7 +58,6 @@ internal static class Game
     {
         for (int i = 0; i < frames; i++)
         {
-            if (System.Environment.GetEnvironmentVariable("FRAMES") != null) System.IO.File.AppendAllText("/tmp/frames.txt", UnityEngine.Time.frameCount + "\n");
             Engine.Frame(0.1f);
         }
     }
@@ -82,17 +86,27 @@ internal static class Game
     /// </summary>
     public static void WaitFor(string text, int maxFrames = 3000)
     {
+        WaitForAny(maxFrames, text);
+    }
+
+    /// <summary>
+    /// Steps until one of the texts is printed after what earlier waits read; returns which.
+    /// </summary>
+    public static string WaitForAny(int maxFrames, params string[] texts)
+    {
         for (int i = 0; i <= maxFrames; i++)
         {
-            var found = output.ToString().IndexOf(text, cursor, StringComparison.Ordinal);
-            if (found >= 0)
+            var printed = output.ToString();
+            var first = texts.Select(text => new { text, at = printed.IndexOf(text, cursor, StringComparison.Ordinal) })
+                .Where(found => found.at >= 0).OrderBy(found => found.at).FirstOrDefault();
+            if (first != null)
             {
-                cursor = found + text.Length;
-                return;
+                cursor = first.at + first.text.Length;
+                return first.text;
             }
             Step();
         }
-        throw new Xunit.Sdk.XunitException("not printed: " + text + "\n--- last output:\n" +
+        throw new Xunit.Sdk.XunitException("not printed: " + string.Join(" or ", texts) + "\n--- last output:\n" +
             string.Join("\n", output.ToString().Split('\n').TakeLast(40)));
     }
 

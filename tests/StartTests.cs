@@ -1,0 +1,50 @@
+using System.Diagnostics;
+using System.IO;
+using Xunit;
+
+public class StartTests
+{
+    [Fact]
+    public void MainMenuIntoAMatchAndBack()
+    {
+        Game.Begin();
+        Game.Send("OnClassicGameButtonClick");
+        Game.WaitFor("scene Transition");
+        Game.WaitFor("UI/GamePlay.gfx root.leftBoard.SetDraggingShipsMode(true)");
+        Game.WaitFor("ShowTextUnderBoard(\"Click and drag");
+
+        Game.Send("OnMenuButtonClick");
+        Game.WaitFor("UI/InGameMenu.gfx root.buttons.btnSounds.selected = true");
+        Game.Send("OnQuitToMenuButtonClick");
+        Game.WaitFor("scene MainMenu");
+        Assert.True(Game.Adapter.GameHUD.MovieIsDestroyed);
+
+        Game.Send("OnSalvoButtonClick");
+        Game.WaitFor("ShowTextUnderBoard(\"Click and drag");
+    }
+
+    [Fact]
+    public void ExitTearsTheCameraDownOnce()
+    {
+        var start = new ProcessStartInfo("dotnet", Path.Combine(System.AppContext.BaseDirectory, "Battleship.Example.dll"))
+        {
+            RedirectStandardInput = true,
+            RedirectStandardOutput = true,
+            RedirectStandardError = true
+        };
+        start.Environment["PLAYERPREFS_FILE"] = Path.GetTempFileName();
+        using (var game = Process.Start(start))
+        {
+            var log = game.StandardError.ReadToEndAsync();
+            while (game.StandardOutput.ReadLine() != "scene MainMenu1")
+            {
+            }
+            game.StandardInput.WriteLine("OnExitButtonClick");
+            game.StandardOutput.ReadToEndAsync();
+            Assert.True(game.WaitForExit(20000));
+            var lines = log.Result;
+            Assert.Single(System.Text.RegularExpressions.Regex.Matches(lines, "OnApplicationQuit"));
+            Assert.Single(System.Text.RegularExpressions.Regex.Matches(lines, "GFxCamera::OnDestroy"));
+        }
+    }
+}
