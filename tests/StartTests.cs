@@ -36,7 +36,8 @@ public class StartTests
         using (var game = Process.Start(start))
         {
             var log = game.StandardError.ReadToEndAsync();
-            while (game.StandardOutput.ReadLine() != "scene MainMenu1")
+            string line;
+            while ((line = game.StandardOutput.ReadLine()) != null && line != "scene MainMenu1")
             {
             }
             game.StandardInput.WriteLine("OnExitButtonClick");
