@@ -1,5 +1,6 @@
 using System.Diagnostics;
 using System.IO;
+using System.Threading.Tasks;
 using Xunit;
 
 public class StartTests
@@ -24,7 +25,7 @@ public class StartTests
     }
 
     [Fact]
-    public void ExitTearsTheCameraDownOnce()
+    public async Task ExitTearsTheCameraDownOnce()
     {
         var start = new ProcessStartInfo("dotnet", Path.Combine(System.AppContext.BaseDirectory, "Battleship.Example.dll"))
         {
@@ -41,9 +42,10 @@ public class StartTests
             {
             }
             game.StandardInput.WriteLine("OnExitButtonClick");
-            game.StandardOutput.ReadToEndAsync();
+            var rest = game.StandardOutput.ReadToEndAsync();
             Assert.True(game.WaitForExit(20000));
-            var lines = log.Result;
+            await rest;
+            var lines = await log;
             Assert.Single(System.Text.RegularExpressions.Regex.Matches(lines, "OnApplicationQuit"));
             Assert.Single(System.Text.RegularExpressions.Regex.Matches(lines, "GFxCamera::OnDestroy"));
         }

@@ -78,7 +78,8 @@ namespace Scaleform
         }
 
         /// <summary>
-        /// Hands a typed line to the movies: "Callback args..." or "set member.path value".
+        /// Hands a typed line to the movies: "Callback args..." or "set member.path value" (a bool, an int
+        /// or a string).
         /// Returns whether some movie answered.
         /// </summary>
         public bool HandleInput(string line)
@@ -107,16 +108,16 @@ namespace Scaleform
             {
                 for (int i = live.Length - 1; i >= 0; i--)
                 {
-                    List<MethodInfo> methods = FindInputMethods(live[i], head[0]);
-                    if (methods.Count > 0 && !live[i].AcceptMouseEvents())
+                    MethodInfo method = FindInputMethod(live[i], head[0]);
+                    if (method != null && !live[i].AcceptMouseEvents())
                     {
                         Console.Out.WriteLine(live[i].MovieName + " ignores input: " + text);
                         return false;
                     }
 
-                    if (methods.Count > 0)
+                    if (method != null)
                     {
-                        return CallFromInput(live[i], methods, rest, text);
+                        return CallFromInput(live[i], method, rest, text);
                     }
                 }
             }
@@ -195,54 +196,35 @@ namespace Scaleform
         }
 
         /// <summary>
-        /// Public instance methods of that name, leaving out those of object and Movie (overrides too).
+        /// The public instance method of that name, leaving out those of object and Movie (overrides too).
         /// </summary>
-        private static List<MethodInfo> FindInputMethods(Movie movie, string name)
+        private static MethodInfo FindInputMethod(Movie movie, string name)
         {
-            return new List<MethodInfo>(Array.FindAll(movie.GetType().GetMethods(PublicInstance),
-                m => m.Name == name && !m.IsSpecialName && !m.IsGenericMethodDefinition
+            return Array.Find(movie.GetType().GetMethods(PublicInstance),
+                m => m.Name == name && !m.IsSpecialName
                     && m.GetBaseDefinition().DeclaringType != typeof(object)
-                    && m.GetBaseDefinition().DeclaringType != typeof(Movie)));
+                    && m.GetBaseDefinition().DeclaringType != typeof(Movie));
         }
 
-        private static bool CallFromInput(Movie movie, List<MethodInfo> methods, string rest, string text)
+        /// <summary>
+        /// The typed words are the arguments, the last parameter taking the rest of the line.
+        /// </summary>
+        private static bool CallFromInput(Movie movie, MethodInfo method, string rest, string text)
         {
-            // The overload taking exactly the words typed, else the longest one whose last (string)
-            // parameter takes the rest of the line.
-            int words = rest.Split((char[])null, Words).Length;
-            MethodInfo chosen = null;
-            int best = -1;
-            foreach (MethodInfo method in methods)
-            {
-                ParameterInfo[] p = method.GetParameters();
-                bool takesRest = p.Length > 0 && p.Length < words && p[p.Length - 1].ParameterType == typeof(string);
-                int score = p.Length == words ? int.MaxValue : takesRest ? p.Length : -1;
-                if (score > best)
-                {
-                    chosen = method;
-                    best = score;
-                }
-            }
-
-            ParameterInfo[] parameters = chosen == null ? new ParameterInfo[0] : chosen.GetParameters();
-            string[] parts = rest.Split((char[])null, Math.Max(parameters.Length, 1), Words);
+            ParameterInfo[] parameters = method.GetParameters();
+            string[] words = rest.Split((char[])null, Math.Max(parameters.Length, 1), Words);
             object[] args = new object[parameters.Length];
-            for (int i = 0; i < parameters.Length && chosen != null; i++)
+            for (int i = 0; i < parameters.Length; i++)
             {
-                args[i] = ReadWord(parts[i], parameters[i].ParameterType);
+                args[i] = i < words.Length ? ReadWord(words[i], parameters[i].ParameterType) : null;
                 if (args[i] == null)
                 {
-                    chosen = null;
+                    Debug.LogError(movie.MovieName + " cannot take these arguments: " + text);
+                    return false;
                 }
             }
 
-            if (chosen == null)
-            {
-                Debug.LogError(movie.MovieName + " cannot take these arguments: " + text);
-                return false;
-            }
-
-            CallGame(movie, chosen, args);
+            CallGame(movie, method, args);
             return true;
         }
 
@@ -251,12 +233,7 @@ namespace Scaleform
         /// </summary>
         private static object ReadWord(string word, Type type)
         {
-            CultureInfo invariant = CultureInfo.InvariantCulture;
-            int i;
-            long l;
-            float f;
-            double d;
-
+            int number;
             if (type == typeof(string))
             {
                 return word;
@@ -272,33 +249,13 @@ namespace Scaleform
                 return word == "true" ? true : word == "false" ? false : (object)null;
             }
 
-            if (type == typeof(int) && int.TryParse(word, NumberStyles.Integer, invariant, out i))
-            {
-                return i;
-            }
-
-            if (type == typeof(long) && long.TryParse(word, NumberStyles.Integer, invariant, out l))
-            {
-                return l;
-            }
-
-            if (type == typeof(float) && float.TryParse(word, NumberStyles.Float, invariant, out f))
-            {
-                return f;
-            }
-
-            if (type == typeof(double) && double.TryParse(word, NumberStyles.Float, invariant, out d))
-            {
-                return d;
-            }
-
-            return null;
+            return type == typeof(int) && int.TryParse(word, NumberStyles.Integer, CultureInfo.InvariantCulture, out number)
+                ? number : (object)null;
         }
 
         private static object ParseSetting(string word)
         {
-            object value = ReadWord(word, typeof(bool)) ?? ReadWord(word, typeof(int)) ?? ReadWord(word, typeof(double));
-            return value ?? word;
+            return ReadWord(word, typeof(bool)) ?? ReadWord(word, typeof(int)) ?? word;
         }
     }
 }

@@ -33,19 +33,7 @@ namespace UnityEngine
 
         public T AddComponent<T>() where T : Component
         {
-            return (T)AddComponent(typeof(T));
-        }
-
-        internal Component AddComponent(Type type)
-        {
-            foreach (RequireComponentAttribute required in type.GetCustomAttributes(typeof(RequireComponentAttribute), true))
-            {
-                if (required.requiredComponent != null && GetComponent(required.requiredComponent) == null)
-                {
-                    AddComponent(required.requiredComponent);
-                }
-            }
-            Component component = (Component)Activator.CreateInstance(type, true);
+            Component component = (Component)Activator.CreateInstance(typeof(T), true);
             component.gameObject = this;
             components.Add(component);
             MonoBehaviour behaviour = component as MonoBehaviour;
@@ -53,7 +41,7 @@ namespace UnityEngine
             {
                 Engine.AddBehaviour(behaviour);
             }
-            return component;
+            return (T)component;
         }
 
         public T GetComponent<T>()
@@ -66,18 +54,6 @@ namespace UnityEngine
                 }
             }
             return default(T);
-        }
-
-        internal Component GetComponent(Type type)
-        {
-            foreach (Component component in components)
-            {
-                if (type.IsInstanceOfType(component))
-                {
-                    return component;
-                }
-            }
-            return null;
         }
 
         public static GameObject Find(string name)

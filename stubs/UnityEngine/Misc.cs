@@ -121,12 +121,8 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public sealed class RequireComponentAttribute : Attribute
     {
-        // AddComponent adds this component first when the object has none.
-        internal readonly Type requiredComponent;
-
         public RequireComponentAttribute(Type requiredComponent)
         {
-            this.requiredComponent = requiredComponent;
         }
     }
 
