@@ -180,11 +180,11 @@ namespace Drasanex.Battleship.GamePlay
             foreach (var info in attackInfos)
             {
                 // Only a hit can end the game. The first one that leaves the player in a lose
-                // state decides, and the winner is the player after the active index.
+                // state decides, and the winner is the other player, the one that did not lose.
                 if (info.Key.Result == AttackResult.Hit && player.GetLoseState())
                 {
                     this.IsFinished = true;
-                    this.Winner =this.players[(this.activeIndexPlayer + 1) % this.players.Count];
+                    this.Winner =this.players[(this.players.IndexOf(player) + 1) % this.players.Count];
                     return;
                 }
             }
