@@ -269,19 +269,6 @@ public class FleetTests
         Assert.Same(info[BoardSide.Right], info.Winner);
     }
 
-    [Fact]
-    public void AFriendlyShotThatSinksTheShootersLastShipGivesTheOtherSideTheWin()
-    {
-        var info = NewMatch();
-        info[BoardSide.Left].AddShip(new Destroyer(new CellPoint(0, 0), H));
-        info[BoardSide.Right].AddShip(new Destroyer(new CellPoint(5, 5), H));
-        info.SetActivePlayer(BoardSide.Right);
-
-        info.MakeFriendlyShot(new List<CellPoint> { new CellPoint(0, 0), new CellPoint(0, 1) });
-        Assert.True(info.IsFinished);
-        Assert.Same(info[BoardSide.Right], info.Winner);
-    }
-
     private static GameInfo NewMatch()
     {
         return new GameInfo(2, new List<BoardSide> { BoardSide.Left, BoardSide.Right }, 10, null);

@@ -104,7 +104,7 @@ namespace Drasanex.Battleship.AI
                     {
                         yield return 0;
                     }
-                    yield return null;
+                    yield break;
                 }
 
                 // Show AI Target what use super weapon
