@@ -91,7 +91,7 @@ public class SceneTests
         Game.Begin();
         PlayerPreferences.SetBool("CutscenesIsOn", false);
         StartClassic();
-        Assert.True(Game.EnemyShipCells().Any(Fire));
+        Assert.Contains(Game.EnemyShipCells(), Fire);
         Game.WaitFor("SetMatchResults(true");
         Game.Step(30);
         var report = Game.Printed().Substring(Game.Printed().IndexOf("SetMatchResults(true"));
@@ -109,7 +109,7 @@ public class SceneTests
         StartClassic();
         var right = Game.Adapter.GameInfo[GamePlayHUD.BoardSide.Right];
         var cells = Enumerable.Range(0, 100).Select(i => new CellPoint(i / 10, i % 10)).OrderBy(c => right.Board.GetShip(c) != null);
-        Assert.True(cells.Take(99).Any(Fire));
+        Assert.Contains(cells.Take(99), Fire);
         Game.WaitFor("SetMatchResults(false");
 
         Game.WaitFor("sound Lose_Game1_1\nscene SunnyLose1\nsound Sea_Ambience_Loop1_2\n");
