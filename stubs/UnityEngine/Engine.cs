@@ -12,8 +12,6 @@ namespace UnityEngine
     {
         public static float time { get; internal set; }
 
-        public static float deltaTime { get; internal set; }
-
         public static int frameCount { get; internal set; }
     }
 
@@ -28,8 +26,6 @@ namespace UnityEngine
         {
             get { return false; }
         }
-
-        public static int loadedLevel { get; internal set; }
 
         public static void OpenURL(string url)
         {
@@ -64,7 +60,7 @@ namespace UnityEngine
         internal static int levelToLoad = -1;
         internal static bool quitPending;
 
-        public static bool HasQuit { get; private set; }
+        static bool HasQuit { get; set; }
 
         internal static List<GameObject> Objects
         {
@@ -73,7 +69,6 @@ namespace UnityEngine
 
         public static void Frame(float deltaTime)
         {
-            Time.deltaTime = deltaTime;
             Time.time += deltaTime;
             Time.frameCount++;
 
@@ -100,10 +95,10 @@ namespace UnityEngine
 
             if (levelToLoad >= 0)
             {
-                Application.loadedLevel = levelToLoad;
+                int level = levelToLoad;
                 levelToLoad = -1;
                 DestroyRoots(false);
-                SendToAll("OnLevelWasLoaded", Application.loadedLevel);
+                SendToAll("OnLevelWasLoaded", level);
             }
             if (quitPending)
             {

@@ -10,16 +10,9 @@ namespace UnityEngine
         public float y;
         public float z;
 
-        public Vector3(float x, float y, float z)
-        {
-            this.x = x;
-            this.y = y;
-            this.z = z;
-        }
-
         public static Vector3 zero
         {
-            get { return new Vector3(0f, 0f, 0f); }
+            get { return new Vector3(); }
         }
     }
 
@@ -133,10 +126,7 @@ namespace UnityEngine
 
     public enum WrapMode
     {
-        Default = 0,
         Once = 1,
-        Loop = 2,
-        PingPong = 4,
-        ClampForever = 8
+        Loop = 2
     }
 }

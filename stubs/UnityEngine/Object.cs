@@ -2,13 +2,9 @@
 // The game runs on it here; it plays and renders nothing.
 namespace UnityEngine
 {
-    [System.Flags]
     public enum HideFlags
     {
         None = 0,
-        HideInHierarchy = 1,
-        HideInInspector = 2,
-        DontSaveInEditor = 4,
         NotEditable = 8
     }
 
