@@ -149,7 +149,6 @@ public class ProfileTests
             + "decal_chaingun:3|decal_EMP:5|decal_airstrike:2|decal_torpedo:4|decal_standardfire:0\")");
         Game.WaitFor(Weapons + "SetWeaponDescription(\"SHELL" + Rule
             + "Standard explosive shell, targeting a single sea-square\\n\\nCharge time: immediate\")");
-        Game.Send("OnAfterInitializeWeapon");
         var disabled = "frag:false skysword:true supernova:true mine:false reinforcments:true superclusterbomb:true clusterbomb:true "
             + "decoy:false shield:false chaingun:false EMP:true airstrike:false torpedo:true";
         Game.WaitFor(string.Join("\n", disabled.Split(' ')
@@ -193,7 +192,6 @@ public class ProfileTests
         Game.Step(2);
         Game.Send("OnSuperWeaponsButtonClick");
         Game.WaitFor(Weapons + "SetupChargeData(");
-        Game.Send("OnAfterInitializeWeapon");
         Game.WaitFor(Weapons + "SetDisableWeapon(\"decal_mine\", false)");
         Game.WaitFor(Weapons + "SetDisableWeapon(\"decal_decoy\", false)");
         Game.WaitFor(Weapons + "SetDisableWeapon(\"decal_torpedo\", true)");

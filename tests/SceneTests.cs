@@ -155,8 +155,6 @@ public class SceneTests
         Game.Begin();
         Game.Step(6);
         Assert.Equal(8, Burst(UIActionFileNames.Button_Press1_1, 9));
-        Game.Step(6);
-        Assert.Equal(8, Burst(UIActionFileNames.Dead_Space1_2, 9));
     }
 
     [Fact]

@@ -1,6 +1,7 @@
 // Stand-in for Scaleform's Unity integration: the manager of the live movies and the text player.
 // One frame later it makes the calls the movies' own ActionScript would make (registration,
-// animation ends), and it turns typed lines into the calls a click on a movie would make.
+// animation ends, close animation, the weapon screen's set-up, the popup's opening), and it turns
+// typed lines into the calls a click on a movie would make.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -149,6 +150,10 @@ namespace Scaleform
             {
                 Schedule(movie, () => CallGame(movie, FindMethod(movie, "OnCloseAnimationComplete")));
             }
+            else if (name == "SetupChargeData")
+            {
+                Schedule(movie, () => CallGame(movie, FindMethod(movie, "OnAfterInitializeWeapon")));
+            }
         }
 
         private void Schedule(Movie movie, Action call)
@@ -156,7 +161,7 @@ namespace Scaleform
             pending.Add(new PendingCall { Frame = Time.frameCount, Movie = movie, Call = call });
         }
 
-        private static void Register(Movie movie)
+        private void Register(Movie movie)
         {
             Value root = new Value(movie, "root");
             Value left = new Value(movie, "root.leftBoard");
@@ -172,6 +177,11 @@ namespace Scaleform
             else
             {
                 CallGame(movie, FindMethod(movie, "OnRegisterSWFCallback", v), root);
+            }
+
+            if (FindMethod(movie, "OnPopupOpen") != null)
+            {
+                Schedule(movie, () => CallGame(movie, FindMethod(movie, "OnPopupOpen")));
             }
         }
 
@@ -207,7 +217,8 @@ namespace Scaleform
         }
 
         /// <summary>
-        /// The typed words are the arguments, the last parameter taking the rest of the line.
+        /// The typed words are the arguments, the last parameter taking the rest of the line (a string
+        /// one takes nothing there as an empty string).
         /// </summary>
         private static bool CallFromInput(Movie movie, MethodInfo method, string rest, string text)
         {
@@ -216,7 +227,8 @@ namespace Scaleform
             object[] args = new object[parameters.Length];
             for (int i = 0; i < parameters.Length; i++)
             {
-                args[i] = i < words.Length ? ReadWord(words[i], parameters[i].ParameterType) : null;
+                bool emptyString = i == parameters.Length - 1 && parameters[i].ParameterType == typeof(string);
+                args[i] = i < words.Length ? ReadWord(words[i], parameters[i].ParameterType) : emptyString ? string.Empty : null;
                 if (args[i] == null)
                 {
                     Debug.LogError(movie.MovieName + " cannot take these arguments: " + text);

@@ -26,11 +26,6 @@ namespace Scaleform.GFx
         {
         }
 
-        public Value(double value)
-            : this(value, 0)
-        {
-        }
-
         public Value(string value)
             : this(value, 0)
         {

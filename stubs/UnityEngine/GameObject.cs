@@ -12,11 +12,6 @@ namespace UnityEngine
         // Set on a root object by DontDestroyOnLoad.
         internal bool keepOnLoad;
 
-        public GameObject()
-            : this("New Game Object")
-        {
-        }
-
         public GameObject(string name)
         {
             this.name = name;

@@ -84,11 +84,6 @@ namespace UnityEngine
             Console.Error.WriteLine(Text(message));
         }
 
-        public static void LogWarning(object message)
-        {
-            Console.Error.WriteLine("Warning: " + Text(message));
-        }
-
         public static void LogError(object message)
         {
             Console.Error.WriteLine("Error: " + Text(message));
