@@ -168,9 +168,8 @@ public class AudioManager : MonoBehaviour
         if (isDestroyed)
             return;
         if (soundBox != null && Include(soundBox.Source.clip))
-            DestroySoundBox(soundBox);
-
-        if (soundBox != null && soundBox.SourceObject != null && soundBox.Source != null && soundBox.Source.clip != null)
+            Destroy(soundBox.SourceObject);
+        else if (soundBox != null && soundBox.SourceObject != null && soundBox.Source != null && soundBox.Source.clip != null)
         {
             Instance.activeSounds.Add(soundBox);
 

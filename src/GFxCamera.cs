@@ -91,7 +91,7 @@ public class GFxCamera : SFCamera
         {
             Logger.Log("There are more than one instance of GFxCamera on scene!");
             gameObject.active = false;
-            yield return null;
+            yield break;
         }
 
         GFxCamera.instance = this;

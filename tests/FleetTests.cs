@@ -5,6 +5,7 @@ using System.Text.RegularExpressions;
 using Drasanex.Battleship.GamePlay;
 using Drasanex.Battleship.GamePlay.PlayingBoard;
 using Drasanex.Battleship.GamePlay.Ships;
+using Drasanex.Battleship.GamePlay.StateMachine;
 using Drasanex.Battleship.GamePlay.StateMachine.Deploy;
 using Drasanex.Battleship.GamePlay.SuperWeapons;
 using Drasanex.Battleship.UI.GamePlay;
@@ -119,6 +120,8 @@ public class FleetTests
         }
         Assert.True(info.IsFinished);
         Assert.Same(info[BoardSide.Left], info.Winner);
+        info.NewGame();
+        Assert.Equal(0, info.Turn);
     }
 
     [Fact]
@@ -180,10 +183,13 @@ public class FleetTests
         Assert.False(ui.Valid);
         mode.ShipMaybeChangePosition(new CellPoint(3, 5));
         Assert.True(ui.Valid);
+        Assert.DoesNotContain(ShipState.Invalid, ui.States.Values);
         mode.ShipMaybeChangePosition(new CellPoint(3, 5));
         Assert.False(ui.Valid);
+        Assert.Equal(ShipState.Invalid, ui.States[ShipType.Cruiser]);
         mode.Redeploy();
         Assert.True(ui.Valid);
+        Assert.DoesNotContain(ShipState.Invalid, ui.States.Values);
         AssertApartOnTheBoard(mode.Ships);
     }
 
@@ -314,8 +320,9 @@ public class FleetTests
     private sealed class FakeBoard : IUIGameBoard
     {
         public bool Valid;
+        public readonly Dictionary<ShipType, ShipState> States = new Dictionary<ShipType, ShipState>();
 
-        public void SetShip(ShipType kind, CellPoint position, ShipOrientation orientation, Drasanex.Battleship.GamePlay.StateMachine.ShipState state, BoardSide board) { }
+        public void SetShip(ShipType kind, CellPoint position, ShipOrientation orientation, ShipState state, BoardSide board) { States[kind] = state; }
         public void SetDeployShipsMode(bool enabled) { }
         public CellPoint GetDimenstion() { return new CellPoint(10, 10); }
         public void ClearBoard(BoardSide board) { }

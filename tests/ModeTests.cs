@@ -214,7 +214,8 @@ public class ModeTests
         var torpedo = new Torpedo();
         var frag = new FragBomb();
         var mine = new SeaMine();
-        sea.Weapons.AddRange(new SuperWeaponBase[] { new SimpleShot(), frag, torpedo, mine });
+        var nova = new Supernova();
+        sea.Weapons.AddRange(new SuperWeaponBase[] { new SimpleShot(), frag, torpedo, mine, nova });
         sea.Own.AddShip(new AircraftCarrier(new CellPoint(0, 0), ShipOrientation.Horizontal));
         sea.Own.AddShip(new Battleship(new CellPoint(1, 5), ShipOrientation.Horizontal));
         var ai = new AISuper(BoardSide.Left);
@@ -232,6 +233,14 @@ public class ModeTests
         AITurn(ai, sea);
         Assert.Same(mine, sea.Used);
         Assert.False(mine.Available || frag.Available || torpedo.Available);
+        nova.ForcedLoad();
+        var shows = sea.Shows;
+        Assert.Single(AITurn(ai, sea));
+        Assert.Null(sea.Used);
+        Assert.Equal(shows + 1, sea.Shows);
+        frag.ForcedLoad();
+        Assert.Equal(5, AITurn(ai, sea).Count);
+        Assert.Same(frag, sea.Used);
     }
 
     [Fact]
@@ -276,6 +285,9 @@ public class ModeTests
         sword.Use();
         NextTurns(left, 20);
         Assert.False(sword.Available);
+        sword.ForcedLoad();
+        Assert.True(sword.Available);
+        sword.Use();
         Assert.True(left[1].Available);
         match.Run(new PlayerEMPShotState(match, context, new CellPoint(9, 0), (EmpShell)left[1]));
         Assert.All(right.Weapons, weapon => Assert.False(weapon.Available));
@@ -383,6 +395,7 @@ public class ModeTests
         public readonly List<SuperWeaponBase> Weapons = new List<SuperWeaponBase>();
         public readonly List<List<CellPoint>> Shots = new List<List<CellPoint>>();
         public ISuperWeapon Used;
+        public int Shows;
 
         public IEnumerator Shot(Dictionary<AttackInfo, CellPoint> results, IEnumerable<CellPoint> targets)
         {
@@ -404,10 +417,14 @@ public class ModeTests
             return new object[0].GetEnumerator();
         }
 
-        public IEnumerator ShowAIFakeTargets(IEnumerable<CellPoint> cells, BoardSide board) => new object[0].GetEnumerator();
+        public IEnumerator ShowAIFakeTargets(IEnumerable<CellPoint> cells, BoardSide board)
+        {
+            Shows++;
+            return new object[0].GetEnumerator();
+        }
 
         public IEnumerator ShowAIFakeTargets(IEnumerable<CellPoint> cells, BoardSide board, ISuperWeapon weapon) =>
-            new object[0].GetEnumerator();
+            ShowAIFakeTargets(cells, board);
 
         public IReadOnlyBoard GetBoard(BoardSide board) => board == BoardSide.Left ? Enemy.Board : Own.Board;
 

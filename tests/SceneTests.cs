@@ -230,6 +230,9 @@ public class SceneTests
         var extension = box.GetComponent<AudioSourceExt>();
         extension.OnAwakeDelayMin = 2f;
         extension.OnAwakeDelayMax = 1f;
+        var twin = SoundBox(true);
+        Game.Step();
+        Assert.False(twin);
         Game.WaitFor("sound Seagulls1_2", 2);
         var first = Time.time;
         Game.WaitFor("sound Seagulls1_2", 30);

@@ -94,7 +94,8 @@ namespace Drasanex.Battleship.AI
 
 		/// <summary>
 		/// Spreads shots outward from a lone hit in all four directions in random order, up to
-		/// length - 1 cells each. A direction stops at the board edge or a marked cell.
+		/// length - 1 cells each. A direction stops at the board edge, a marked cell or a cell
+		/// already in this salvo.
 		/// </summary>
 		private int FindVariantForSalvoShot(IShip ship, CellPoint hitCell, int leftShots)
 		{
@@ -125,7 +126,8 @@ namespace Drasanex.Battleship.AI
 						}
 						else if (rightOffset >= length
 							|| (hitCell.Column + rightOffset) > 9
-							|| IsCellMarked(hitCell.Row, hitCell.Column + rightOffset))
+							|| IsCellMarked(hitCell.Row, hitCell.Column + rightOffset)
+							|| ContainInList(attackedCells, hitCell.Row, hitCell.Column + rightOffset))
 						{
 							rightAccessible = false;
 						}
@@ -144,7 +146,8 @@ namespace Drasanex.Battleship.AI
 						}
 						else if (leftOffset >= length
 							|| (hitCell.Column - leftOffset) < 0
-							|| IsCellMarked(hitCell.Row, hitCell.Column - leftOffset))
+							|| IsCellMarked(hitCell.Row, hitCell.Column - leftOffset)
+							|| ContainInList(attackedCells, hitCell.Row, hitCell.Column - leftOffset))
 						{
 							leftAccessible = false;
 						}
@@ -163,7 +166,8 @@ namespace Drasanex.Battleship.AI
 						}
 						else if (upOffset >= length
 							|| (hitCell.Row - upOffset) < 0
-							|| IsCellMarked(hitCell.Row - upOffset, hitCell.Column))
+							|| IsCellMarked(hitCell.Row - upOffset, hitCell.Column)
+							|| ContainInList(attackedCells, hitCell.Row - upOffset, hitCell.Column))
 						{
 							upAccessible = false;
 						}
@@ -182,7 +186,8 @@ namespace Drasanex.Battleship.AI
 						}
 						else if (downOffset >= length
 							|| (hitCell.Row + downOffset) > 9
-							|| IsCellMarked(hitCell.Row + downOffset, hitCell.Column))
+							|| IsCellMarked(hitCell.Row + downOffset, hitCell.Column)
+							|| ContainInList(attackedCells, hitCell.Row + downOffset, hitCell.Column))
 						{
 							downAccessible = false;
 						}

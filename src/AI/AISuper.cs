@@ -189,7 +189,7 @@ namespace Drasanex.Battleship.AI
                             rightSide = false;
                         }
 
-                        if (leftSide && cell.Column - i > 0 && board[cell.Row, cell.Column - i] == CellState.Clear)
+                        if (leftSide && cell.Column - i >= 0 && board[cell.Row, cell.Column - i] == CellState.Clear)
                         {
                             potentialCells.Add(new CellPoint(cell.Row, cell.Column - i));
                         }
@@ -198,7 +198,7 @@ namespace Drasanex.Battleship.AI
                             leftSide = false;
                         }
 
-                        if (downSide && cell.Row - i > 0 && board[cell.Row - i, cell.Column] == CellState.Clear)
+                        if (downSide && cell.Row - i >= 0 && board[cell.Row - i, cell.Column] == CellState.Clear)
                         {
                             potentialCells.Add(new CellPoint(cell.Row - i, cell.Column));
                         }
@@ -259,9 +259,11 @@ namespace Drasanex.Battleship.AI
                 {
                     // A Supernova sure-kill ends the search, so weapons after it in the list are
                     // not scored.
-                    if (ApplyOptimalShotForSuperNova(out optimalRow, out optimalColumn))
+                    if (ApplyOptimalShotForSuperNova(out int novaRow, out int novaColumn))
                     {
                         usedSuperWeapon = weapon;
+                        optimalRow = novaRow;
+                        optimalColumn = novaColumn;
                         break;
                     }
                     continue;

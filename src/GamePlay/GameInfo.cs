@@ -195,6 +195,7 @@ namespace Drasanex.Battleship.GamePlay
             this.IsFinished = false;
             this.Winner = null;
             this.activeIndexPlayer = 1;
+            this.countSwapBoards = 0;
 
             foreach (var player in this.players)
             {

@@ -196,7 +196,8 @@ namespace Drasanex.Battleship.GamePlay.SuperWeapons
     public class SkySword : SuperWeaponBase
     {
         /// <summary>
-        /// Not constant: Use raises it to int.MaxValue after the last allowed use.
+        /// Not constant: Use raises it to int.MaxValue after the last allowed use, and Reset and
+        /// ForcedLoad set it back.
         /// </summary>
         private int skySwordMaxCharge = 6;
 
@@ -234,6 +235,18 @@ namespace Drasanex.Battleship.GamePlay.SuperWeapons
             // With MaxNumberOfUse of 1, this fires on the first use.
             if (NumberOfUse >= MaxNumberOfUse)
                 skySwordMaxCharge = int.MaxValue;
+        }
+
+        public override void Reset()
+        {
+            skySwordMaxCharge = 6;
+            base.Reset();
+        }
+
+        public override void ForcedLoad()
+        {
+            skySwordMaxCharge = 6;
+            base.ForcedLoad();
         }
     }
 
@@ -325,6 +338,12 @@ namespace Drasanex.Battleship.GamePlay.SuperWeapons
         {
             base.Reset();
             isUsed = false;
+        }
+
+        public override void ForcedLoad()
+        {
+            isUsed = false;
+            base.ForcedLoad();
         }
 
         /// <summary>

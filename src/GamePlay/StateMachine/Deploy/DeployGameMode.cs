@@ -125,12 +125,12 @@ namespace Drasanex.Battleship.GamePlay.StateMachine.Deploy
         }
 
         /// <summary>
-        /// Resets the overall validity flag, then places every ship at random again and redraws.
+        /// Places every ship at random again, recomputes the validity flags and redraws.
         /// </summary>
         public void Redeploy()
         {
-            isValid = true;
             SetRandomParametrs();
+            isValid = NoteIntersection();
             SetShipsParametrs();
         }
 
@@ -280,12 +280,14 @@ namespace Drasanex.Battleship.GamePlay.StateMachine.Deploy
         }
 
         /// <summary>
-        /// Compares every ordered pair of ships, so both ships of an overlapping pair get marked
-        /// Invalid.
+        /// Marks every ship Valid, then compares every ordered pair of ships, so both ships of an
+        /// overlapping pair get marked Invalid.
         /// </summary>
         private bool NoteIntersection()
         {
             bool validity = true;
+            foreach (BaseShipDecorator ship in ships)
+                ship.Validity = ShipState.Valid;
             foreach (BaseShipDecorator ship1 in ships)
             {
                 foreach (BaseShipDecorator ship2 in ships)
