@@ -195,11 +195,13 @@ namespace Drasanex.Battleship.GamePlay.SuperWeapons
 
     public class SkySword : SuperWeaponBase
     {
+        private const int FullCharge = 6;
+
         /// <summary>
         /// Not constant: Use raises it to int.MaxValue after the last allowed use, and Reset and
         /// ForcedLoad set it back.
         /// </summary>
-        private int skySwordMaxCharge = 6;
+        private int skySwordMaxCharge = FullCharge;
 
         /// <summary>
         /// 13 cells: the 3x3 block around the target plus the cells two steps away on each axis.
@@ -239,13 +241,13 @@ namespace Drasanex.Battleship.GamePlay.SuperWeapons
 
         public override void Reset()
         {
-            skySwordMaxCharge = 6;
+            skySwordMaxCharge = FullCharge;
             base.Reset();
         }
 
         public override void ForcedLoad()
         {
-            skySwordMaxCharge = 6;
+            skySwordMaxCharge = FullCharge;
             base.ForcedLoad();
         }
     }
