@@ -32,7 +32,7 @@ namespace Drasanex.Battleship.GamePlay.StateMachine.ClassicGame
         /// </summary>
         public override IEnumerator DoWork()
         {
-            HelperBase.ShowTextUnderBoard(Provider, new[] { "Enemy targeting - please stand by" },
+            HelperBase.ShowTextUnderBoard(Provider, new[] { TextOnBoardHelper.AITurnTip },
                 GamePlayHUD.BoardSide.Left, GamePlayHUD.ContextDisplayMode.Type);
             HelperBase.ShowTextUnderBoard(Provider, new string[0], GamePlayHUD.BoardSide.Right, GamePlayHUD.ContextDisplayMode.Type);
             var itor = Context.AI.MakeShot();

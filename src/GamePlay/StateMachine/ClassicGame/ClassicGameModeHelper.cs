@@ -17,8 +17,8 @@ namespace Drasanex.Battleship.GamePlay.StateMachine.ClassicGame
         public static IEnumerator AllAniamtionShotShow(AttackInfo attackInfo,
             CellPoint position, GamePlayHUD.BoardSide board, IResourcesProvider provider)
         {
-            ShowTextUnderBoard(provider, new[] { "Updating..." }, GamePlayHUD.BoardSide.Right, GamePlayHUD.ContextDisplayMode.Blink);
-            ShowTextUnderBoard(provider, new[] { "Updating..." }, GamePlayHUD.BoardSide.Left, GamePlayHUD.ContextDisplayMode.Blink);
+            ShowTextUnderBoard(provider, new[] { TextOnBoardHelper.UpdatindTip }, GamePlayHUD.BoardSide.Right, GamePlayHUD.ContextDisplayMode.Blink);
+            ShowTextUnderBoard(provider, new[] { TextOnBoardHelper.UpdatindTip }, GamePlayHUD.BoardSide.Left, GamePlayHUD.ContextDisplayMode.Blink);
             CleareAimOnBoards(provider);
             ClearCrossAimOnBoards(provider);
             var indexAnimation = provider.CutSceneManager.ShowClassicGameModeShot();

@@ -32,7 +32,7 @@ namespace Drasanex.Battleship.GamePlay.StateMachine.ClassicGame
         
         public override IEnumerator DoWork()
         {            
-            HelperBase.ShowTextUnderBoard(Provider, new[] { "Click on aim, then press Fire", "Double click to fire immediately" }, 
+            HelperBase.ShowTextUnderBoard(Provider, new[] { TextOnBoardHelper.ClassicPlayerTurnCommonTip, TextOnBoardHelper.ClassicPlayerTurnDoubleTapTip }, 
                 GamePlayHUD.BoardSide.Right, GamePlayHUD.ContextDisplayMode.Type);
             HelperBase.ShowTextUnderBoard(Provider, new string[0], GamePlayHUD.BoardSide.Left, GamePlayHUD.ContextDisplayMode.Type);
             

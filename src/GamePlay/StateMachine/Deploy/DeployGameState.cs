@@ -52,8 +52,8 @@ namespace Drasanex.Battleship.GamePlay.StateMachine.Deploy
                 provider,
                 new List<string>
                 {
-                    "Click and drag  to move a ship into position", 
-                    "Click on a ship to rotate its position"
+                    TextOnBoardHelper.DeployDragTip,
+                    TextOnBoardHelper.DeployRotateTip
                 },
                 BoardSide.Left,
                 ContextDisplayMode.Type);

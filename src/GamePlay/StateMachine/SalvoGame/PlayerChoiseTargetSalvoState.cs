@@ -41,14 +41,14 @@ namespace Drasanex.Battleship.GamePlay.StateMachine.SalvoGame
 
         public override IEnumerator DoWork()
         {
-            var chooseTargetTip = "Select 1 target";
+            var chooseTargetTip = TextOnBoardHelper.SalvoSelectOneTargetTip;
             if (MaxAttackCells > 1)
             {
-                chooseTargetTip = string.Format("Select {0} targets", MaxAttackCells);
+                chooseTargetTip = string.Format(TextOnBoardHelper.SalvoSelectTargetsTip, MaxAttackCells);
             }
 
             HelperBase.ShowTextUnderBoard(Provider,
-                                          new[] {chooseTargetTip, "Press the Fire button to launch the salvo"},
+                                          new[] {chooseTargetTip, TextOnBoardHelper.SalvoPressFireTip},
                                           BoardSide.Right, ContextDisplayMode.Type);
             HelperBase.ShowTextUnderBoard(Provider, new string[] { }, BoardSide.Left, ContextDisplayMode.Type);
 

@@ -18,8 +18,8 @@ namespace Drasanex.Battleship.GamePlay.StateMachine.SalvoGame
                                                        Dictionary<AttackInfo, CellPoint> outUniqueAttackInfos)
         {
 
-            ShowTextUnderBoard(provider, new[] { "Updating..." }, BoardSide.Right, ContextDisplayMode.Blink);
-            ShowTextUnderBoard(provider, new[] { "Updating..." }, BoardSide.Left, ContextDisplayMode.Blink);
+            ShowTextUnderBoard(provider, new[] { TextOnBoardHelper.UpdatindTip }, BoardSide.Right, ContextDisplayMode.Blink);
+            ShowTextUnderBoard(provider, new[] { TextOnBoardHelper.UpdatindTip }, BoardSide.Left, ContextDisplayMode.Blink);
 
             CleareAimOnBoards(provider);
             ClearCrossAimOnBoards(provider);

@@ -48,7 +48,7 @@ namespace Drasanex.Battleship.GamePlay.StateMachine.SuperWeaponGame
         public override IEnumerator DoWork()
         {
             HelperBase.ShowTextUnderBoard(Provider,
-                new[] { "Click to aim, then press Fire", "Double click to fire immediately" },
+                new[] { TextOnBoardHelper.SuperCommonTip, TextOnBoardHelper.SuperDoubleTapTip },
                 BoardSide.Right, ContextDisplayMode.Type);
             HelperBase.ShowTextUnderBoard(Provider,
                 new string[] { },
