@@ -225,34 +225,34 @@ public class GFxCamera : SFCamera
             case DefaultMenuScreenName:
                 screen = new MainMenu.MainScreen(SFMgr, this);
                 break;
-            case "ChooseWeaponScreen":
+            case MainMenu.ChooseWeaponScreen.ScreenName:
                 screen = new MainMenu.ChooseWeaponScreen(SFMgr, this);
                 break;
-            case "SettingsScreen":
+            case MainMenu.SettingsScreen.ScreenName:
                 screen = new MainMenu.SettingsScreen(SFMgr, this);
                 break;
-            case "MoreEAGamesScreen":
+            case MainMenu.MoreEAGamesScreen.ScreenName:
                 screen = new MainMenu.MoreEAGamesScreen(SFMgr, this);
                 break;
-            case "HelpAndAboutScreen":
+            case MainMenu.HelpAndAboutScreen.ScreenName:
                 screen = new MainMenu.HelpAndAboutScreen(SFMgr, this);
                 break;
-            case "ResetGameScreen":
+            case MainMenu.ResetGameScreen.ScreenName:
                 screen = new MainMenu.ResetGameScreen(SFMgr, this);
                 break;
-            case "HelpScreen":
+            case MainMenu.HelpScreen.ScreenName:
                 screen = new MainMenu.HelpScreen(SFMgr, this);
                 break;
-            case "AboutScreen":
+            case MainMenu.AboutScreen.ScreenName:
                 screen = new MainMenu.AboutScreen(SFMgr, this);
                 break;
-            case "EALicenseAgreementScreen":
+            case MainMenu.EALicenseAgreementScreen.ScreenName:
                 screen = new MainMenu.EALicenseAgreementScreen(SFMgr, this);
                 break;
-            case "TermsOfServiceScreen":
+            case MainMenu.TermsOfServiceScreen.ScreenName:
                 screen = new MainMenu.TermsOfServiceScreen(SFMgr, this);
                 break;
-            case "PrivacyPolicyScreen":
+            case MainMenu.PrivacyPolicyScreen.ScreenName:
                 screen = new MainMenu.PrivacyPolicyScreen(SFMgr, this);
                 break;
             default:

@@ -39,7 +39,7 @@ namespace Drasanex.Battleship.UI.MainMenu
 		public void OnSuperWeaponsButtonClick()
 		{
 			AudioManager.PlaySound(UIActionFileNames.Button_Press1_1);
-			GotoScreen("ChooseWeaponScreen");
+			GotoScreen(ChooseWeaponScreen.ScreenName);
 		}
 		
 		public void OnSettingsButtonClick()
@@ -51,7 +51,7 @@ namespace Drasanex.Battleship.UI.MainMenu
 		public void OnHelpAndAboutButtonClick()
 		{
 			AudioManager.PlaySound(UIActionFileNames.Button_Press1_1);
-			GotoScreen("HelpAndAboutScreen");
+			GotoScreen(HelpAndAboutScreen.ScreenName);
 		}
 		
 		public void OnMoreEAButtonClick()

@@ -47,7 +47,7 @@ namespace Drasanex.Battleship.UI.MainMenu
 		/// </summary>
 		public void OnBackButtonClick()
 		{
-			GotoScreen("HelpAndAboutScreen");
+			GotoScreen(HelpAndAboutScreen.ScreenName);
 		}
 	}
 }
