@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Drasanex.Battleship.GamePlay;
 using Drasanex.Battleship.GamePlay.PlayingBoard;
 using Drasanex.Battleship.GamePlay.Ships;
+using Drasanex.Battleship.GamePlay.StateMachine;
 using static Drasanex.Battleship.UI.GamePlay.GamePlayHUD;
 using UnityEngine;
 
@@ -202,7 +203,7 @@ namespace Drasanex.Battleship.AI
 						break;
 				}
 			}
-			return new CellPoint(-1, -1);
+			return HelperBase.InvalidPoint;
 		}
 
 		/// <summary>

@@ -75,7 +75,7 @@ namespace Drasanex.Battleship.AI
 				
 				return cell;
 			}
-			return new CellPoint(-1, -1);
+			return HelperBase.InvalidPoint;
 		}
 
 		private void FindCellsForRandomShot(int leftShots)

@@ -82,7 +82,7 @@ namespace Drasanex.Battleship.UI.GamePlay
 			if (shipStatusArgs.Count == 0)
 			{
 				Logger.Error("SetShipStatusArray : array is empty!");
-				return -1;
+				return InvalidAnimationId;
 			}
 
 			int animationID = this.StoreAnimation();
@@ -93,7 +93,7 @@ namespace Drasanex.Battleship.UI.GamePlay
 				// Only the first ship gets the stored animation ID and the rest get -1, so the
 				// caller waits on a single ID for the whole batch.
 				boards[(int)board].SetShipStatus(shipStatusArg.ShipType, shipStatusArg.Status, 
-					shipStatusArg.NumberOfHit, firstElement ? animationID : -1);
+					shipStatusArg.NumberOfHit, firstElement ? animationID : InvalidAnimationId);
 				firstElement = false;
 			}
 			return animationID;
@@ -116,7 +116,7 @@ namespace Drasanex.Battleship.UI.GamePlay
 			if (positions.Values.Count == 0)
 			{
 				Logger.Error("AddPegMarkerArray : array is empty!");
-				return -1;
+				return InvalidAnimationId;
 			}
 
 			int animationID = this.StoreAnimation();
@@ -127,7 +127,7 @@ namespace Drasanex.Battleship.UI.GamePlay
 			{
 				// Dictionary order is not guaranteed, so which marker carries the animation ID is
 				// unspecified; only one entry ever gets it.
-				boards[(int)board].AddPegMarker(element.Key.Result, element.Value, firstElement ? animationID : -1);
+				boards[(int)board].AddPegMarker(element.Key.Result, element.Value, firstElement ? animationID : InvalidAnimationId);
 				firstElement = false;
 			}
 
@@ -195,7 +195,7 @@ namespace Drasanex.Battleship.UI.GamePlay
 		{
 			int animationID = this.StoreAnimation();
 
-			boards[(int)board].SetBlackout(false, -1);
+			boards[(int)board].SetBlackout(false, InvalidAnimationId);
 			// Assumes exactly two boards: 1 - side picks the other one (Left 0 gives Right 1), so
 			// adding a BoardSide value breaks this.
 			boards[1 - (int)board].SetBlackout(true, animationID);
@@ -226,7 +226,7 @@ namespace Drasanex.Battleship.UI.GamePlay
 			}
 			
 			// Hiding an aim stores no animation and returns -1.
-			int animationID = show ? this.StoreAnimation() : -1;
+			int animationID = show ? this.StoreAnimation() : InvalidAnimationId;
 
 			boards[(int)board].ShowSingleAim(aimId, show, row, column, animationID);
 
@@ -242,7 +242,7 @@ namespace Drasanex.Battleship.UI.GamePlay
 			if (positions.Values.Count == 0)
 			{
 				Logger.Error("ShowSingleAimArray : array is empty!");
-				return -1;
+				return InvalidAnimationId;
 			}
 
 			if (show)
@@ -250,13 +250,13 @@ namespace Drasanex.Battleship.UI.GamePlay
 				AudioManager.PlaySound(BoardActionFileNames.Select_Release_Target1_1);
 			}
 
-			int animationID = show ? this.StoreAnimation() : -1;
+			int animationID = show ? this.StoreAnimation() : InvalidAnimationId;
 
 			bool firstElement = true;
 
 			foreach (KeyValuePair<int, CellPoint> element in positions)
 			{
-                boards[(int)board].ShowSingleAim(element.Key, show, element.Value.Row, element.Value.Column, firstElement ? animationID : -1);
+                boards[(int)board].ShowSingleAim(element.Key, show, element.Value.Row, element.Value.Column, firstElement ? animationID : InvalidAnimationId);
 				firstElement = false;
 			}
 
@@ -279,7 +279,7 @@ namespace Drasanex.Battleship.UI.GamePlay
 		public int DisplayInvalidShot(BoardSide playerBoard, CellPoint position)
 		{
 			Logger.Log(String.Format("InvalidShot! Position: {0}", position), LoggerActor.Simulator);
-            return -1;
+            return InvalidAnimationId;
 		}
 
 		public void SetDecoy(BoardSide board, CellPoint position, ShipOrientation orientation, int length)

@@ -47,7 +47,7 @@ namespace Drasanex.Battleship.GamePlay.StateMachine.ClassicGame
             foreach (var point in cells)
             {
                 Provider.GameHUD.ShowCrossAim(GamePlayHUD.BoardSide.Left, true, false, point.Row, point.Column);
-                yield return new UnityEngine.WaitForSeconds(0.5f);
+                yield return new UnityEngine.WaitForSeconds(HelperBase.WaitCrossAim);
                 var idAnimation = Provider.GameHUD.ShowSingleAim(GamePlayHUD.BoardSide.Left, 0, true, point.Row, point.Column);
                 while (Provider.GameHUD.IsPlayingAnimation(idAnimation))
                 {

@@ -105,7 +105,7 @@ namespace Drasanex.Battleship.GamePlay.StateMachine.SuperWeaponGame
                 Provider.GameHUD.ShowCrossAim(BoardSide.Left, true, false, pointCell.Row, pointCell.Column);
 
                 // Half-second pause on each candidate before its area is shown.
-                yield return new WaitForSeconds(0.5f);
+                yield return new WaitForSeconds(HelperBase.WaitCrossAim);
 
                 var idAnimations = new List<int>();
                 // Aim IDs restart at 0 for each candidate.
