@@ -46,17 +46,17 @@ public class AmbientSound
 public class AmbientSoundController : MonoBehaviour
 {
     /// <summary>
-    /// Once SetAdjectiveMute has run, this stays true and the Mute setter stops changing the
+    /// Once SetOwnMute has run, this stays true and the Mute setter stops changing the
     /// source, so AudioManager's global mute no longer reaches it.
     /// </summary>
-    private bool adjectiveMute = false;
+    private bool ownMute = false;
 
     public bool Mute
     {
         get { return audioSource.mute; }
         set
         {
-            if (!adjectiveMute)
+            if (!ownMute)
                 audioSource.mute = value;
         }
     }
@@ -115,9 +115,9 @@ public class AmbientSoundController : MonoBehaviour
         }
     }
 
-    public void SetAdjectiveMute(bool isMute)
+    public void SetOwnMute(bool isMute)
     {
-        adjectiveMute = true;
+        ownMute = true;
         audioSource.mute = isMute;
     }
 }

@@ -44,9 +44,9 @@ public class AudioManager : MonoBehaviour
             channel.Volume(volume);
         }
 
-        foreach (var soundine in Instance.activeSounds)
+        foreach (var soundBox in Instance.activeSounds)
         {
-            soundine.Volume(volume);
+            soundBox.Volume(volume);
         }
 
         Instance.SetAmbientVolume(volume);
@@ -77,9 +77,9 @@ public class AudioManager : MonoBehaviour
             {
                 channel.Mute(value);
             }
-            foreach (var channel in activeSounds)
+            foreach (var soundBox in activeSounds)
             {
-                channel.Mute(value);
+                soundBox.Mute(value);
             }
             SetAmbientMute(value);
         }

@@ -143,7 +143,7 @@ namespace Drasanex.Battleship.AI
 			List<CellPoint> cells, 
 			ShipOrientation orientation)
 		{
-			Logger.Log("Call to BeatweanThem()"
+			Logger.Log("Call to FindSuitableCell()"
 				+ orientation + " " + cells.Count, LoggerActor.AI);
 			int max = -1;
 			int min = 10;

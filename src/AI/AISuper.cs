@@ -198,22 +198,22 @@ namespace Drasanex.Battleship.AI
                             leftSide = false;
                         }
 
-                        if (downSide && cell.Row - i >= 0 && board[cell.Row - i, cell.Column] == CellState.Clear)
+                        if (upSide && cell.Row - i >= 0 && board[cell.Row - i, cell.Column] == CellState.Clear)
                         {
                             potentialCells.Add(new CellPoint(cell.Row - i, cell.Column));
                         }
                         else
                         {
-                            downSide = false;
+                            upSide = false;
                         }
 
-                        if (upSide && cell.Row + i < board.CountRows && board[cell.Row + i, cell.Column] == CellState.Clear)
+                        if (downSide && cell.Row + i < board.CountRows && board[cell.Row + i, cell.Column] == CellState.Clear)
                         {
                             potentialCells.Add(new CellPoint(cell.Row + i, cell.Column));
                         }
                         else
                         {
-                            upSide = false;
+                            downSide = false;
                         }
                     }
                 }
@@ -278,7 +278,7 @@ namespace Drasanex.Battleship.AI
                 // Sets the tie-break odds. With a 9-cell area this is 100/9 = 11, so a tie
                 // replaces the current best with chance 1 in 11. The 25-cell SeaMine mask gives 4,
                 // so 1 in 4.
-                int strangeConst = (int) (100.0f / area.Count);
+                int tieBreakOdds = (int) (100.0f / area.Count);
                 for (int i = 0; i < provider.GetBoard(EnemyBoardSide).CountRows; i ++)
                 {
                     // Find banned columns
@@ -334,7 +334,7 @@ namespace Drasanex.Battleship.AI
                             optimalColumn = j;
                             optimalCost = costForThisPoint;
                         }
-                        else if (costForThisPoint == optimalCost && UnityEngine.Random.Range(0, strangeConst) == 0)
+                        else if (costForThisPoint == optimalCost && UnityEngine.Random.Range(0, tieBreakOdds) == 0)
                         {
                             usedSuperWeapon = weapon;
                             optimalRow = i;
@@ -469,14 +469,14 @@ namespace Drasanex.Battleship.AI
 				else
 				{
 					var orientation = CheckOrientation(hittedCells);
-					var minIndex = -1;
-                    var maxIndex = board.CountColumns;
-                    var attackList = GetAttackList(orientation, hittedCells, ref maxIndex, ref minIndex);
-					var indexForExplorer = maxIndex + 1;
+					var maxIndex = -1;
+                    var minIndex = board.CountColumns;
+                    var attackList = GetAttackList(orientation, hittedCells, ref minIndex, ref maxIndex);
+					var indexForExplorer = minIndex + 1;
 
-					// Scans from maxIndex + 1 toward minIndex for the first index not in
+					// Scans from minIndex + 1 toward maxIndex for the first index not in
 					// attackList. A gap found there becomes the target.
-					while (indexForExplorer < minIndex)
+					while (indexForExplorer < maxIndex)
 					{
 						if (!attackList.Contains(indexForExplorer))
 						{
@@ -485,7 +485,7 @@ namespace Drasanex.Battleship.AI
 
 						indexForExplorer++;
 					}
-					if (indexForExplorer != minIndex)
+					if (indexForExplorer != maxIndex)
 					{
 						var cell = GetCellPoint(indexForExplorer, hittedCells[0], orientation);
 
@@ -499,28 +499,28 @@ namespace Drasanex.Battleship.AI
 						int potentialColumn = -1;
 						int potentialRow = -1;
 
-						if (maxIndex > 0)
+						if (minIndex > 0)
 						{
-							indexForExplorer = maxIndex - 1;
-							var maxCell = GetCellPoint(indexForExplorer, hittedCells[0], orientation);
-
-                            if (provider.GetBoard(EnemyBoardSide)[maxCell] == CellState.Clear)
-                            {
-                                totalArountCells ++;
-                                potentialColumn = maxCell.Column;
-                                potentialRow = maxCell.Row;
-                            }
-						}
-
-						if (minIndex < 9)
-						{
-							indexForExplorer = minIndex + 1;
+							indexForExplorer = minIndex - 1;
 							var minCell = GetCellPoint(indexForExplorer, hittedCells[0], orientation);
 
                             if (provider.GetBoard(EnemyBoardSide)[minCell] == CellState.Clear)
                             {
+                                totalArountCells ++;
                                 potentialColumn = minCell.Column;
                                 potentialRow = minCell.Row;
+                            }
+						}
+
+						if (maxIndex < 9)
+						{
+							indexForExplorer = maxIndex + 1;
+							var maxCell = GetCellPoint(indexForExplorer, hittedCells[0], orientation);
+
+                            if (provider.GetBoard(EnemyBoardSide)[maxCell] == CellState.Clear)
+                            {
+                                potentialColumn = maxCell.Column;
+                                potentialRow = maxCell.Row;
                                 totalArountCells ++;
                             }
 						}

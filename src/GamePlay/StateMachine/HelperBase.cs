@@ -271,8 +271,7 @@ namespace Drasanex.Battleship.GamePlay.StateMachine
         }
         
         /// <summary>
-        /// The board is indexed [column, row]. On a 10 by 10 board where 3 cells are no longer
-        /// Clear, this returns 97.
+        /// On a 10 by 10 board where 3 cells are no longer Clear, this returns 97.
         /// </summary>
         public static int GetAmountNotFiredCell(IResourcesProvider provider, GamePlayHUD.BoardSide typeBoard)
         {
@@ -281,7 +280,7 @@ namespace Drasanex.Battleship.GamePlay.StateMachine
             for (var column = 0; column < board.CountColumns; column++)
             for (var row = 0; row < board.CountRows; row++)
             {
-                if (provider.GameInfo[typeBoard].Board[column,row] == CellState.Clear)
+                if (board[row, column] == CellState.Clear)
                 {
                     result++;
                 }

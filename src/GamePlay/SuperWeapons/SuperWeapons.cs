@@ -388,8 +388,8 @@ namespace Drasanex.Battleship.GamePlay.SuperWeapons
         {
             // The upper bound is exclusive. The list is never empty, because the caller falls back
             // to all eight offsets.
-            var findex = rnd.Next(0, possibleTargets.Count);
-            return Target + possibleTargets[findex];
+            var index = rnd.Next(0, possibleTargets.Count);
+            return Target + possibleTargets[index];
         }
     }
 

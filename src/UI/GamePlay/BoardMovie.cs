@@ -8,22 +8,22 @@ namespace Drasanex.Battleship.UI.GamePlay
 {
     public class BoardMovie
     {
-        public BoardMovie(Value newMovie, long mewMovieID)
+        public BoardMovie(Value newMovie, long newMovieID)
         {
             // Every Value built in this class is tagged with this movie ID.
             movie = newMovie;
-            movieID = mewMovieID;
+            movieID = newMovieID;
         }
 
         public void SetBlackout(bool blackout, int animationID)
         {
-            Value[] cameraAction = new Value[2];
+            Value[] args = new Value[2];
 
-            cameraAction[0] = new Value(blackout, movieID);
-            cameraAction[1] = new Value(animationID, movieID);
+            args[0] = new Value(blackout, movieID);
+            args[1] = new Value(animationID, movieID);
 
             Value returnValue = new Value();
-            movie.Invoke("SetBlackout", cameraAction, out returnValue);
+            movie.Invoke("SetBlackout", args, out returnValue);
         }
 
         public void SetDraggingShipsMode(bool enabled)
@@ -46,94 +46,94 @@ namespace Drasanex.Battleship.UI.GamePlay
 
         public void AddPegMarker(AttackResult markerType, CellPoint position, int animationID)
         {
-            Value[] cameraAction = new Value[4];
+            Value[] args = new Value[4];
 
-            cameraAction[0] = new Value(position.Column, movieID);
-            cameraAction[1] = new Value(position.Row, movieID);
+            args[0] = new Value(position.Column, movieID);
+            args[1] = new Value(position.Row, movieID);
             // The marker type is sent as an integer index, not the enum.
-            cameraAction[2] = new Value(GetPegMarkerTypeIndex(markerType), movieID);
-            cameraAction[3] = new Value(animationID, movieID);
+            args[2] = new Value(GetPegMarkerTypeIndex(markerType), movieID);
+            args[3] = new Value(animationID, movieID);
 
             Value returnValue = new Value();
-            movie.Invoke("AddPegMarker", cameraAction, out returnValue);
+            movie.Invoke("AddPegMarker", args, out returnValue);
         }
 
         public void SetShowShips(bool showShips, bool showStatuses)
         {
-            Value[] cameraAction = new Value[2];
+            Value[] args = new Value[2];
 
-            cameraAction[0] = new Value(showShips, movieID);
-            cameraAction[1] = new Value(showStatuses, movieID);
+            args[0] = new Value(showShips, movieID);
+            args[1] = new Value(showStatuses, movieID);
             
             Value returnValue = new Value();
-            movie.Invoke("SetShowShips", cameraAction, out returnValue);
+            movie.Invoke("SetShowShips", args, out returnValue);
         }
 
         public void SetShip(ShipType kind, CellPoint position, ShipOrientation orientation)
         {
-            Value[] cameraAction = new Value[4];
+            Value[] args = new Value[4];
 
             // The SWF receives the enum member name, so renaming a ShipType member changes what it
             // gets.
-            cameraAction[0] = new Value(kind.ToString(), movieID);
-            cameraAction[1] = new Value(position.Column, movieID);
-            cameraAction[2] = new Value(position.Row, movieID);
+            args[0] = new Value(kind.ToString(), movieID);
+            args[1] = new Value(position.Column, movieID);
+            args[2] = new Value(position.Row, movieID);
             // Orientation travels as a flag that is true for horizontal.
-            cameraAction[3] = new Value(orientation == ShipOrientation.Horizontal, movieID);
+            args[3] = new Value(orientation == ShipOrientation.Horizontal, movieID);
 
             Value returnValue = new Value();
-            movie.Invoke("SetShip", cameraAction, out returnValue);
+            movie.Invoke("SetShip", args, out returnValue);
         }
 
         public void SetShipStatus(ShipType kind, GamePlayHUD.ShipStatus status, int hits, int animationID)
         {
-            Value[] cameraAction = new Value[4];
+            Value[] args = new Value[4];
 
-            cameraAction[0] = new Value(kind.ToString(), movieID);
+            args[0] = new Value(kind.ToString(), movieID);
             // The status also travels by member name, so renaming ShipStatus members changes the
             // string sent.
-            cameraAction[1] = new Value(status.ToString(), movieID);
-            cameraAction[2] = new Value(hits, movieID);
-            cameraAction[3] = new Value(animationID, movieID);
+            args[1] = new Value(status.ToString(), movieID);
+            args[2] = new Value(hits, movieID);
+            args[3] = new Value(animationID, movieID);
 
             Value returnValue = new Value();
-            movie.Invoke("SetShipStatus", cameraAction, out returnValue);
+            movie.Invoke("SetShipStatus", args, out returnValue);
         }
 
         public void ClearBoard()
         {
-            Value[] cameraAction = new Value[0];
+            Value[] args = new Value[0];
             Value returnValue = new Value();
-            movie.Invoke("ClearBoard", cameraAction, out returnValue);
+            movie.Invoke("ClearBoard", args, out returnValue);
         }
 
         public void ShowCrossAim(bool show, bool trackMouse, int row, int column)
         {
-            Value[] cameraAction = new Value[4];
+            Value[] args = new Value[4];
 
-            cameraAction[0] = new Value(show, movieID);
-            cameraAction[1] = new Value(trackMouse, movieID);
-            cameraAction[2] = new Value(column, movieID);
+            args[0] = new Value(show, movieID);
+            args[1] = new Value(trackMouse, movieID);
+            args[2] = new Value(column, movieID);
             // Column goes before row here, unlike ShowSingleAim, which sends row first. Each order
             // must match its SWF function.
-            cameraAction[3] = new Value(row, movieID);
+            args[3] = new Value(row, movieID);
 
             Value returnValue = new Value();
-            movie.Invoke("ShowCrossAim", cameraAction, out returnValue);
+            movie.Invoke("ShowCrossAim", args, out returnValue);
         }
 
         public void ShowSingleAim(int aimId, bool show, int row, int column, int animationID)
         {
-            Value[] cameraAction = new Value[5];
+            Value[] args = new Value[5];
 
-            cameraAction[0] = new Value(aimId, movieID);
-            cameraAction[1] = new Value(show, movieID);
-            cameraAction[2] = new Value(row, movieID);
-            cameraAction[3] = new Value(column, movieID);
-            cameraAction[4] = new Value(animationID, movieID);
+            args[0] = new Value(aimId, movieID);
+            args[1] = new Value(show, movieID);
+            args[2] = new Value(row, movieID);
+            args[3] = new Value(column, movieID);
+            args[4] = new Value(animationID, movieID);
 
             Value returnValue = new Value();
-            movie.Invoke("ShowSingleAim", cameraAction, out returnValue);
+            movie.Invoke("ShowSingleAim", args, out returnValue);
         }
 
         /// <summary>
@@ -141,10 +141,10 @@ namespace Drasanex.Battleship.UI.GamePlay
         /// </summary>
         public void ClearSingleAims()
         {
-            Value[] cameraAction = new Value[0];
+            Value[] args = new Value[0];
             Value returnValue = new Value();
 
-            movie.Invoke("ClearSingleAims", cameraAction, out returnValue);
+            movie.Invoke("ClearSingleAims", args, out returnValue);
         }
 
         /// <summary>
@@ -221,7 +221,7 @@ namespace Drasanex.Battleship.UI.GamePlay
         /// <param name="text">Text.</param>
         public void ShowTextUnderBoard(List<string> text, GamePlayHUD.ContextDisplayMode typeShowText)
         {
-            Value[] cameraAction = new Value[3];
+            Value[] args = new Value[3];
 
             string topString = string.Empty;
             string bottomString = string.Empty;
@@ -240,14 +240,14 @@ namespace Drasanex.Battleship.UI.GamePlay
                 bottomString = text[1];
             }
 
-            cameraAction[0] = new Value(topString, movieID);
-            cameraAction[1] = new Value(bottomString, movieID);
+            args[0] = new Value(topString, movieID);
+            args[1] = new Value(bottomString, movieID);
             // The mode is sent as its integer value, so renumbering ContextDisplayMode changes
             // what the SWF receives.
-            cameraAction[2] = new Value((int)typeShowText, movieID);
+            args[2] = new Value((int)typeShowText, movieID);
 
             Value returnValue = new Value();
-            movie.Invoke("ShowTextUnderBoard", cameraAction, out returnValue);
+            movie.Invoke("ShowTextUnderBoard", args, out returnValue);
         }
 
         /// <summary>
@@ -257,12 +257,12 @@ namespace Drasanex.Battleship.UI.GamePlay
         /// <param name="hidden">If set to <c>true</c> hidden.</param>
         public void SetHiddenTargets(bool hidden)
         {
-            Value[] cameraAction = new Value[1];
+            Value[] args = new Value[1];
 
-            cameraAction[0] = new Value(hidden, movieID);
+            args[0] = new Value(hidden, movieID);
 
             Value returnValue = new Value();
-            movie.Invoke("SetHiddenTargets", cameraAction, out returnValue);
+            movie.Invoke("SetHiddenTargets", args, out returnValue);
         }
 
         private Value movie;

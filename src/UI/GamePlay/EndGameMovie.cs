@@ -86,13 +86,13 @@ namespace Drasanex.Battleship.UI.GamePlay
             {
                 List<AmbientSound> randomSounds;
                 List<CutsceneInfo> cutsceneInfos;
-                string abmientClip;
+                string ambientClip;
 
-                GetAbmientClip(out cutsceneInfos, out randomSounds, out abmientClip);
+                GetAmbientClip(out cutsceneInfos, out randomSounds, out ambientClip);
 
                 AudioManager.PlaySound(MenusBackgroundFileNames.Lose_Game1_1);
 
-                CreateAmbientSound(abmientClip, randomSounds);
+                CreateAmbientSound(ambientClip, randomSounds);
 
                 SceneManager.Instance.Play(cutsceneInfos, true);
             }
@@ -109,26 +109,26 @@ namespace Drasanex.Battleship.UI.GamePlay
         /// Fills in the sounds and the two defeat cutscenes for the current weather, and returns
         /// the ambient loop as a Resources path.
         /// </summary>
-        private static void GetAbmientClip(out List<CutsceneInfo> cutsceneInfos, out List<AmbientSound> randomSounds,
-            out string abmientClip)
+        private static void GetAmbientClip(out List<CutsceneInfo> cutsceneInfos, out List<AmbientSound> randomSounds,
+            out string ambientClip)
         {
             randomSounds = new List<AmbientSound>();
             cutsceneInfos = new List<CutsceneInfo>();
-            abmientClip = string.Empty;
+            ambientClip = string.Empty;
 
             var folderName = "Sounds/";
 
             switch (SceneManager.Instance.CurrentWeather)
             {
                 case Weather.WeatherTypes.Cloudy:
-                    abmientClip = "Sea_Ambience_Loop1_2";
+                    ambientClip = "Sea_Ambience_Loop1_2";
                     randomSounds.Add(new AmbientSound(
                         (AudioClip) Resources.Load(folderName + "Seagulls1_2"), 3, 5));
                     cutsceneInfos.Add(SceneManager.Instance.ListOfPrefabs.CloudyLose1);
                     cutsceneInfos.Add(SceneManager.Instance.ListOfPrefabs.CloudyLose2);
                     break;
                 case Weather.WeatherTypes.Foggy:
-                    abmientClip = "Fog_Ambience_Loop1_2";
+                    ambientClip = "Fog_Ambience_Loop1_2";
                     randomSounds.Add(new AmbientSound(
                         (AudioClip) Resources.Load(folderName + "Fog_Ambience_Bouy1_2"), 4, 10));
                     randomSounds.Add(
@@ -138,12 +138,12 @@ namespace Drasanex.Battleship.UI.GamePlay
                     cutsceneInfos.Add(SceneManager.Instance.ListOfPrefabs.FoggyLose2);
                     break;
                 case Weather.WeatherTypes.Rain:
-                    abmientClip = "Rain_Ambience_Loop1_2";
+                    ambientClip = "Rain_Ambience_Loop1_2";
                     cutsceneInfos.Add(SceneManager.Instance.ListOfPrefabs.RainLose1);
                     cutsceneInfos.Add(SceneManager.Instance.ListOfPrefabs.RainLose2);
                     break;
                 case Weather.WeatherTypes.Storm:
-                    abmientClip = "Storm_Ambience_Loop1_2";
+                    ambientClip = "Storm_Ambience_Loop1_2";
                     randomSounds.Add(
                         new AmbientSound(
                             (AudioClip) Resources.Load(folderName + "Extra_Storm_Ambience_Lightning2_1"), 3, 4));
@@ -156,7 +156,7 @@ namespace Drasanex.Battleship.UI.GamePlay
                 // Nothing and Sunny share the same sounds and cutscenes.
                 case Weather.WeatherTypes.Nothing:
                 case Weather.WeatherTypes.Sunny:
-                    abmientClip = "Sea_Ambience_Loop1_2";
+                    ambientClip = "Sea_Ambience_Loop1_2";
                     randomSounds.Add(new AmbientSound((AudioClip) Resources.Load(folderName + "Seagulls1_2"), 4, 4));
                     randomSounds.Add(
                         new AmbientSound((AudioClip) Resources.Load(folderName + "Ship_Horn1_2"), 3, 5));
@@ -171,7 +171,7 @@ namespace Drasanex.Battleship.UI.GamePlay
 
             // The folder is added only after the switch, so every case sets a bare clip name. For
             // example, "Rain_Ambience_Loop1_2" is loaded as "Sounds/Rain_Ambience_Loop1_2".
-            abmientClip = folderName + abmientClip;
+            ambientClip = folderName + ambientClip;
         }
 
         private static void CreateAmbientSound(string ambientClip, IEnumerable<AmbientSound> randomSounds)
@@ -183,7 +183,7 @@ namespace Drasanex.Battleship.UI.GamePlay
 
             var soundController = endGameSound.AddComponent<AmbientSoundController>();
             // The mute state is read once, when the object is created.
-            soundController.SetAdjectiveMute(AudioManager.Mute);
+            soundController.SetOwnMute(AudioManager.Mute);
             // The list is replaced with an empty one before the weather sounds are added, so only
             // this defeat's sounds are kept.
             soundController.AmbientSounds = new List<AmbientSound>();
@@ -252,7 +252,7 @@ namespace Drasanex.Battleship.UI.GamePlay
                 Logger.Error("Movie is destroyed!");
             }
 
-            Value btd = this.boards[(int) side];
+            Value boardMovie = this.boards[(int) side];
             foreach (var ship in board.Ships)
             {
                 // Decoys are never drawn on the report, but their cells still get pegs.
@@ -263,7 +263,7 @@ namespace Drasanex.Battleship.UI.GamePlay
 
                 // Every non-decoy ship must be a BaseShip, or this cast throws
                 // InvalidCastException.
-                this.AddShipToBoard(btd, ship.Type, ((BaseShip) ship).Position, ((BaseShip) ship).Orientation);
+                this.AddShipToBoard(boardMovie, ship.Type, ((BaseShip) ship).Position, ((BaseShip) ship).Orientation);
             }
         }
 
@@ -329,7 +329,7 @@ namespace Drasanex.Battleship.UI.GamePlay
                 Logger.Error("Movie is destroyed!");
             }
 
-            Value btd = this.boards[(int) side];
+            Value boardMovie = this.boards[(int) side];
             for (int r = 0; r < board.CountRows; r++)
             {
                 for (int c = 0; c < board.CountColumns; c++)
@@ -337,11 +337,11 @@ namespace Drasanex.Battleship.UI.GamePlay
                     // Cells in any state other than Hit or Miss get no peg.
                     if (board[r, c] == CellState.Hit)
                     {
-                        AddPegToBoard(btd, new CellPoint(r, c), PegType.Hit);
+                        AddPegToBoard(boardMovie, new CellPoint(r, c), PegType.Hit);
                     }
                     else if (board[r, c] == CellState.Miss)
                     {
-                        AddPegToBoard(btd, new CellPoint(r, c), PegType.Miss);
+                        AddPegToBoard(boardMovie, new CellPoint(r, c), PegType.Miss);
                     }
                 }
             }

@@ -169,7 +169,7 @@ namespace Drasanex.Battleship.GamePlay.StateMachine.SalvoGame
             {
                 if (attackCells[i].ID == newCell.ID)
                 {
-                    if (attackCells.Any(attackCellss => attackCellss.Point == newCell.Point && !(attackCellss.ID == newCell.ID)))
+                    if (attackCells.Any(cell => cell.Point == newCell.Point && !(cell.ID == newCell.ID)))
                     {
                         attackCells.RemoveAt(i);
                         Provider.GameHUD.ShowSingleAim(BoardSide.Right, newCell.ID, false,

@@ -233,15 +233,15 @@ namespace Drasanex.Battleship.GamePlay.StateMachine.SuperWeaponGame
         {
             var dictForOneSide = GetUnique(new Dictionary<BoardSide, IEnumerable<KeyValuePair<AttackInfo, CellPoint>>>()
             { {BoardSide.Right, infos} }, discardedResults);
-            Dictionary<AttackInfo, CellPoint> form = new Dictionary<AttackInfo, CellPoint>();
-            foreach (var datas in dictForOneSide)
+            Dictionary<AttackInfo, CellPoint> result = new Dictionary<AttackInfo, CellPoint>();
+            foreach (var boardData in dictForOneSide)
             {
-                foreach (var data in datas.Value)
+                foreach (var data in boardData.Value)
                 {
-                    form.Add(data.Key, data.Value);
+                    result.Add(data.Key, data.Value);
                 }
             }
-            return form;
+            return result;
         }
 
         /// <summary>
@@ -256,10 +256,10 @@ namespace Drasanex.Battleship.GamePlay.StateMachine.SuperWeaponGame
             {
                 Dictionary<AttackInfo, CellPoint> boardUniqueInfos = new Dictionary<AttackInfo, CellPoint>();
                 var boardInfos = boardData.Value;
-                foreach (KeyValuePair<AttackInfo, CellPoint> buoy in boardInfos)
+                foreach (KeyValuePair<AttackInfo, CellPoint> entry in boardInfos)
                 {
-                    CellPoint point = buoy.Value;
-                    AttackInfo currentInfo = buoy.Key;
+                    CellPoint point = entry.Value;
+                    AttackInfo currentInfo = entry.Key;
 
                     bool isDiscardedResult = false;
                     foreach (AttackResult result in discardedResults)
@@ -301,11 +301,11 @@ namespace Drasanex.Battleship.GamePlay.StateMachine.SuperWeaponGame
 
             // The first four weapons map to Fire1..Fire4. Any further weapon keeps the Fire1
             // default and overwrites that button.
-            int indexCell = 0;
+            int buttonNumber = 0;
             foreach (var weapon in weapons)
             {
                 ButtonID id = ButtonID.Fire1;
-                switch (++indexCell)
+                switch (++buttonNumber)
                 {
                     case 1:
                         id = ButtonID.Fire1;
