@@ -89,7 +89,7 @@ public class AudioManager : MonoBehaviour
     {
         // The list must exist before IsMute is set, because the setter walks it. Channels created
         // afterwards take the mute state in InitChannels.
-        channels = new List<AudioChannel>(); ;
+        channels = new List<AudioChannel>();
         // The stored preference means sound on, so it is inverted.
         IsMute = !PlayerPreferences.GetBool("SoundsIsOn");
         DontDestroyOnLoad(gameObject);

@@ -215,8 +215,7 @@ namespace Drasanex.Battleship.AI
 
 		protected virtual CellPoint FindRandomCellForShot()
 		{
-			CellPoint point = GetRandomCellPoint();
-			return point;
+			return GetRandomCellPoint();
 		}
 
 		/// <summary>

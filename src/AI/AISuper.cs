@@ -563,7 +563,7 @@ namespace Drasanex.Battleship.AI
             {
                 // With no super weapon chosen, the plain fake-target display is used through the
                 // base interface.
-                var simpleTargets = ((IAILogicProvider) superWeaponProvider).ShowAIFakeTargets(list, EnemyBoardSide);
+                var simpleTargets = superWeaponProvider.ShowAIFakeTargets(list, EnemyBoardSide);
                 while (simpleTargets.MoveNext())
                 {
                     yield return 0;

@@ -59,8 +59,7 @@ namespace Drasanex.Battleship.GamePlay.StateMachine
 
         protected virtual List<SuperWeaponBase> GetWeaponsForUnlock()
         {
-            var attack = new SimpleShot();
-            return new List<SuperWeaponBase>() { attack };
+            return new List<SuperWeaponBase>() { new SimpleShot() };
         }
 
         protected virtual List<ButtonID> GetButtonsForLock()

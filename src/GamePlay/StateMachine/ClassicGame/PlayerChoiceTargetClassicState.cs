@@ -92,8 +92,7 @@ namespace Drasanex.Battleship.GamePlay.StateMachine.ClassicGame
 
         void GameHUDButtonClick(object sender, EventArgs<GamePlayHUD.ButtonID> e)
         {
-            var button = e.Value;
-            switch (button)
+            switch (e.Value)
             {
                 case GamePlayHUD.ButtonID.Fire1:
                     // Fire pressed before any cell is chosen is ignored.

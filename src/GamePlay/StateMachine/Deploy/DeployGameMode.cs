@@ -72,8 +72,7 @@ namespace Drasanex.Battleship.GamePlay.StateMachine.Deploy
             this.uiGameHud = uiGameHud;
             this.Board = board;
             this.isPlayerMode = isPlayerMode;
-            IEnumerable<BaseShip> standartShip = GetStandartShips();
-            InitShip(standartShip);
+            InitShip(GetStandartShips());
             SetRandomParametrs();
             Init(isPlayerMode);
         }

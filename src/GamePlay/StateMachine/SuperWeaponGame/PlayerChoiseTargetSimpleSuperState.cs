@@ -63,7 +63,7 @@ namespace Drasanex.Battleship.GamePlay.StateMachine.SuperWeaponGame
             if (newWeapon == null)
             {
                 var attackArea = weapon
-                .GetAttackArea(selectedCells[0].Point, new BoundsChecker(Provider.GameInfo[BoardSide.Right].Board.BoundsChecking));
+                .GetAttackArea(selectedCells[0].Point, Provider.GameInfo[BoardSide.Right].Board.BoundsChecking);
                 var idAnimations = SuperGameModeHelper.SetAims(attackArea, true, BoardSide.Right, Provider);
                 while (HelperBase.CheckAnimationSet(Provider, idAnimations))
                 {

@@ -26,7 +26,7 @@ namespace Drasanex.Battleship.GamePlay.StateMachine.SuperWeaponGame
       weapon.Use();
       // The attack area is clipped by the right board's bounds, because that is the board being
       // fired on.
-      var attackCells = weapon.GetAttackArea(target.Point, new BoundsChecker(Provider.GameInfo[GamePlayHUD.BoardSide.Right].Board.BoundsChecking));
+      var attackCells = weapon.GetAttackArea(target.Point, Provider.GameInfo[GamePlayHUD.BoardSide.Right].Board.BoundsChecking);
 
       Dictionary<AttackInfo, CellPoint> attackInfos = new Dictionary<AttackInfo, CellPoint>();
       Dictionary<AttackInfo, CellPoint> uniqueAttackInfos = new Dictionary<AttackInfo, CellPoint>();
